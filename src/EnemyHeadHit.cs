@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays a head flying in from a point 1.5 units above the player to where this object stands.
+/// </summary>
+public class EnemyHeadHit : MonoBehaviour 
+{
+	private Transform mPlayerRef;
+	private Vector3 temp;
+
+	public void ShowEnemyHeadHitting(Transform pPlayerRef)
+	{
+		temp = new Vector3(pPlayerRef.position.x, pPlayerRef.position.y+1.5f, pPlayerRef.position.z);
+
+		iTween.MoveFrom(gameObject, iTween.Hash("position", temp, "time", 3.5f));
+	}
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// Magic ball that flies toward the player's chest height over 1 s and removes itself after 1.51 s.
+/// </summary>
+public class FireGreenBall : MonoBehaviour 
+{
+	private Transform mPlayerRef;
+	private bool isDelayRequired;
+	private bool isMoved;
+	
+	private float timeCount;
+	
+	private Vector3 temp;
+
+	void Start()
+	{
+		isMoved = false;		
+	}
+	
+	/// <summary>
+	/// Waits until ShowMagicBall supplies a target, because the ball is spawned before it is given
+	/// one.
+	/// </summary>
+	void Update()
+	{
+		if(!isMoved && mPlayerRef != null)
+		{
+			isMoved = true;
+			
+			temp = new Vector3(mPlayerRef.position.x, mPlayerRef.position.y+1, mPlayerRef.position.z);
+
+			if(isDelayRequired)
+				iTween.MoveTo(gameObject, iTween.Hash("position", temp, "time", 1f, "delay", 0.7f));
+			else
+				iTween.MoveTo(gameObject, iTween.Hash("position", temp, "time", 1f));
+
+		}
+		else if(isMoved)
+		{
+			timeCount += Time.deltaTime;
+			
+			// 1.51 s covers the 1 s flight plus a small margin. The optional 0.7 s delay is not
+			// included in this timer.
+			if(timeCount >= 1.51f)
+			{
+				Destroy(gameObject);
+			}
+		}
+	}
+
+	public void ShowMagicBall(Transform pPlayerRef, bool pDelayRequired)
+	{
+		isDelayRequired = pDelayRequired;
+		mPlayerRef = pPlayerRef;
+	}
+}
