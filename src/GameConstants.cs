@@ -15,6 +15,8 @@ public class GameConstants
 	public const int Level_Paused = 1;
 	public const int Level_Failed = 2;
 	public const int Level_Success = 3;
+	// The state Booster sets while no level is running.
+	public const int None = -1;
 
 	#endregion
 

@@ -27,7 +27,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 
 	// Use this for initialization
 	void Start () {
-		GameConstants.currentGameState = GameConstants.isPaused;
+		GameConstants.currentGameState = GameConstants.Level_Paused;
 		mPlayerController = null;
 		mSoundManager = GameObject.FindGameObjectWithTag("SoundManager").GetComponent<SoundManager>() as SoundManager;
 		mSoundManager.PlayMusic(mSoundManager.bkg1);
@@ -82,7 +82,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 
 			} else if (mObjectiveMenu.gameObject.activeSelf) {
 				HideObjectiveDialog ();
-			} else if (GameConstants.currentGameState == GameConstants.isPlaying) {
+			} else if (GameConstants.currentGameState == GameConstants.Level_Play) {
 				PauseGame ();
 			}
 		}
@@ -275,7 +275,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);
 		mSoundManager.PlayMusic (mSoundManager.bkg3);
 
-		GameConstants.currentGameState = GameConstants.isPaused;
+		GameConstants.currentGameState = GameConstants.Level_Paused;
 		mHUDMenu.gameObject.SetActive (false);
 		mMap.gameObject.SetActive (false);
 
@@ -288,7 +288,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);
 		mSoundManager.PlayMusic (mSoundManager.bkg1);
 		
-		GameConstants.currentGameState = GameConstants.isPlaying;
+		GameConstants.currentGameState = GameConstants.Level_Play;
 		
 		mPauseMenu.gameObject.SetActive (false);
 		
@@ -334,7 +334,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	{
 		ConsoliAds.Instance.LogScreen ("LevelCompleted:" + GameConstants.currentLevel);
 
-		GameConstants.currentGameState = GameConstants.isLevelWon;
+		GameConstants.currentGameState = GameConstants.Level_Success;
 		mSoundManager.PlayMusic (mSoundManager.mLevelComplete);
 		showAds ();
 		mHUDMenu.gameObject.SetActive (false);
@@ -375,7 +375,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	public void ShowLevelFailedDialog()
 	{
 		ConsoliAds.Instance.LogScreen ("LevelFailed:" + GameConstants.currentLevel);
-		GameConstants.currentGameState = GameConstants.isLevelLose;
+		GameConstants.currentGameState = GameConstants.Level_Failed;
 		mSoundManager.PlayMusic (mSoundManager.mLevelFailed);
 		showAds ();
 		StartCoroutine (showLevelFailed ());
@@ -394,7 +394,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	{
 		isStoreOpened = true;
 		ConsoliAds.Instance.LogScreen ("Store:");
-		GameConstants.currentGameState = GameConstants.isPaused;
+		GameConstants.currentGameState = GameConstants.Level_Paused;
 		currentMerchant = pMerchant;
 		StartCoroutine (ShowMerchantInGame (pMerchant));
 	}
@@ -405,7 +405,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);
 		mSoundManager.PlayMusic (mSoundManager.bkg1);
 
-		GameConstants.currentGameState = GameConstants.isPlaying;
+		GameConstants.currentGameState = GameConstants.Level_Play;
 
 		mStoreMenu.gameObject.SetActive (false);
 
@@ -469,7 +469,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		if (GameConstants.currentLevel == 3 && mWeaponsMenu.gameObject.activeSelf && !isStoreOpened) {
 			mHUDMenu.gameObject.SetActive(true);
 			mMap.gameObject.SetActive (true);
-			GameConstants.currentGameState = GameConstants.isPlaying;
+			GameConstants.currentGameState = GameConstants.Level_Play;
 
 			if(GameConstants.unlockedWeapons[0])
 			{
@@ -696,7 +696,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 
 		SetPlayerSettings ();
 
-		GameConstants.currentGameState = GameConstants.isPlaying;
+		GameConstants.currentGameState = GameConstants.Level_Play;
 		mObjectiveMenu.gameObject.SetActive(false);
 		mHUDMenu.gameObject.SetActive (true);
 		mMap.gameObject.SetActive (true);
@@ -705,7 +705,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 			mHUDMenu.gameObject.SetActive(false);
 			mMap.gameObject.SetActive (false);
 
-			GameConstants.currentGameState = GameConstants.isPaused;
+			GameConstants.currentGameState = GameConstants.Level_Paused;
 
 			PlayerPrefs.SetInt("IsWeaponBuyed",1);
 			PlayerPrefs.Save();

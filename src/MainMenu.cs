@@ -22,6 +22,9 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	void Start () {
 		mSoundManager = GameObject.FindGameObjectWithTag("SoundManager").GetComponent<SoundManager>();
 		mSoundManager.PlayMusic(0);
+		mGemsConvertInFd = mGemsForConvert.GetComponent<InputField>();
+		mCoinsConvertTxt = mCoinsForConvert.GetComponent<Text>();
+		mGemsLimitTxt = mGemsLimitInConvertion.GetComponent<Text>();
 
 		if(GameConstants.isGamePlayed){
 			subMenuBtn.gameObject.SetActive(true);
@@ -201,9 +204,8 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 				mNeedToBuyCoinsAndGemsDialog.gameObject.SetActive(false);
 				
 				mMainMenu.gameObject.SetActive(true);
-			}
 			
-			if(mMainMenu.gameObject.activeSelf){
+			}else if(mMainMenu.gameObject.activeSelf){
 				ConsoliAds.Instance.LogScreen("ExitGame");
 				Application.Quit();
 			}else if(mLevelSelectionMenu.gameObject.activeSelf){

@@ -79,6 +79,9 @@ public class SoundManager : MonoBehaviour {
 	public AudioSource MusicAudioSource;
 	public AudioSource VoiceOverAudioSource;
 
+	// Ids HUD plays by name: click (also the merchant's voice line), purchase, game music, menu music, level complete, level failed.
+	public int buttonSoundClip = 0, selectionSoundClip = 32, bkg1 = 1, bkg3 = 2, mLevelComplete = 4, mLevelFailed = 3;
+
 	public int  mSoundPreviousID;
 	public int  mSoundCurrentID;
 	
