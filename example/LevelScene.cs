@@ -1,21 +1,21 @@
 // Example (the engine's part): builds the Level_Size_Test scene's objects in code.
 //
-// Map: every level has the same layout, on the ground plane (x east, z north, in units). The camera looks
+// Map: every level has the same layout on the ground plane (x east, z north, in units). The camera looks
 // north, so `stick 1 0` walks east (+x), `stick -1 0` west, `stick 0 1` north (+z), `stick 0 -1` south,
 // always at 2 units a second (`wait 1` = 2 units). The hero touches a thing when their centres are nearer
-// than the two radii (hero 0.5, pickups and monsters 0.5, the boss 0.8, the coffin 1, dropped items 0.75).
+// than the two radii (hero 0.5, pickups, merchant and monsters 0.5, boss 0.8, coffin 1, dropped items 0.75).
 //
-//            z
-//   Hag (-8,10)   monster i at (0, 10 + 6i): types in turn Mummy, Witch, Creature, Boss
-//            |
-//   chest (-14,-1) ... coffin (-6,0) ... START (0,0) ... Coin (4,0)  Gem (8,0)  Potion-050 (12,0)
-//            |                                          TorchPickUp-025 (16,0)  BerserkerDoll-030 (20,0)  --> x
-//            |                merchant (0,-6)
+//                 Hag (-8,10)      monster i at (0, 10 + 6i): Mummy, Witch, Creature, Boss in turn
+//   chest (-14,-1)    coffin (-6,0)    START (0,0)    Coin (4,0)  Gem (8,0)  Potion-050 (12,0)
+//                                                     TorchPickUp-025 (16,0)  BerserkerDoll-030 (20,0)
+//                                   merchant (0,-6)
 //
-// - Monster 0 (a mummy) chases the hero from the start; odd monsters patrol between x = -3 and x = 3;
-//   the others rise and stand until hit. A hit monster chases. Chasers stop 0.3 short of touching, so to
-//   strike one: `click Hit`, then `stick` toward it for about 0.3 s (a step in while it attacks hurts the hero).
-// - The Hag vanishes when touched and comes back 3 units away (up to 3 times).
+// - Monster 0 (a mummy) chases the hero from the start; odd monsters (witches, bosses) patrol on x = 0
+//   between z - 1.7 and z + 1.7; the others rise and stand until hit; a hit monster chases. A chaser stops
+//   0.3 short of touching: to strike it, `click Hit` then `stick` toward it for 0.3 s and back; stepping in
+//   while it attacks (and not striking) hurts the hero.
+// - Pickups: from the start `stick 1 0` meets one every 2 s. Merchant: `stick 0 -1`, `wait 2.6`.
+//   Coffin: `stick -1 0`, `wait 2.3`. The Hag vanishes when touched and comes back 3 units away (3 times).
 // - The chest's coins, gems and quest items land on x -14..-12, z -1..1: walk west along z = 0 from x = -10
 //   to x = -16 to collect them all.
 using System;
@@ -27,7 +27,7 @@ using CnControls;
 public static class LevelScene {
 
 	private static readonly string[] mMonsterNames = { "Mummy", "Witch", "Creature", "Boss" };
-	private static readonly int[] mMonsterHealth = { 10, 10, 15, 20 };
+	private static readonly int[] mMonsterHealth = { 10, 15, 20, 30 };
 	private static readonly string[] mQuestNames = { "Key", "Mask", "Scroll", "Treasure Chest" };
 
 	private static Transform mCoin, mGem, mMagicBall, mEndingParticals;
@@ -148,8 +148,8 @@ public static class LevelScene {
 		ai.gemsHold = type == 3 ? 2 : 1;
 		ai.isAlwaysTracking = pIndex == 0;
 		if (pIndex % 2 == 1) {
-			ai.patrolWayPoints = new Transform[] { Put(pLevel, monster.name + pIndex + "_Waypoint0", "Untagged", -3f, z, 0f).transform,
-				Put(pLevel, monster.name + pIndex + "_Waypoint1", "Untagged", 3f, z, 0f).transform };
+			ai.patrolWayPoints = new Transform[] { Put(pLevel, monster.name + pIndex + "_Waypoint0", "Untagged", 0f, z - 3f, 0f).transform,
+				Put(pLevel, monster.name + pIndex + "_Waypoint1", "Untagged", 0f, z + 3f, 0f).transform };
 		}
 		if (type == 1 || type == 2) {
 			ai.mGreenBallPosition = SceneKit.Node("GreenBallPosition", monster.transform).transform;
@@ -288,7 +288,7 @@ public static class LevelScene {
 		}
 		hud.mWeapons.GetChild(0).gameObject.AddComponent<ButtonAnimation>();
 
-		Transform needToBuy = hud.mNeedToBuyCoinsAndGemsDialog = Shop(hud, "NeedToBuyDialog", true);
+		Transform needToBuy = hud.mNeedToBuyCoinsAndGemsDialog = Shop(hud, "NeedToBuyDialog", true, false);
 		SceneKit.Button("Buy", needToBuy, hud.ShowInAppDialog);
 
 		Transform inApp = hud.mInAppMenu = Shop(hud, "InAppDialog", true);
@@ -315,11 +315,13 @@ public static class LevelScene {
 		return dialog.transform;
 	}
 
-	/// <summary>A hidden shop dialog with the coins and gems in hand and, when pClose, a close button.</summary>
-	private static Transform Shop(HUD pHud, string pName, bool pClose) {
+	/// <summary>A hidden shop dialog with, when pTexts, the coins and gems in hand, and, when pClose, a close button.</summary>
+	private static Transform Shop(HUD pHud, string pName, bool pClose, bool pTexts = true) {
 		Transform dialog = Dialog(pName, pHud.transform);
-		SceneKit.Text("Coins", dialog).gameObject.tag = "CoinsInHand";
-		SceneKit.Text("Gems", dialog).gameObject.tag = "GemsInHand";
+		if (pTexts) {
+			SceneKit.Text("Coins", dialog).gameObject.tag = "CoinsInHand";
+			SceneKit.Text("Gems", dialog).gameObject.tag = "GemsInHand";
+		}
 		if (pClose) {
 			SceneKit.Button("Close", dialog, () => pHud.HideCurrentDialog(dialog.gameObject));
 		}

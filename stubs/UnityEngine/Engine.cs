@@ -287,7 +287,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach (Coroutine coroutine in sCoroutines.ToArray()) {
-				if (!coroutine.mDone && coroutine.mFrame < Time.frameCount && Time.sTime + 1e-6 >= coroutine.mUntil
+				if (!coroutine.mDone && !coroutine.mOwner.IsDead && coroutine.mFrame < Time.frameCount && Time.sTime + 1e-6 >= coroutine.mUntil
 					&& (coroutine.mOperation == null || coroutine.mOperation.isDone)) {
 					coroutine.mOperation = null;
 					Advance(coroutine);
