@@ -78,8 +78,30 @@ public abstract class GameTest : IDisposable {
 		return pSource.isPlaying ? pSource.clip.name : null;
 	}
 
+	protected static PlayerController Hero {
+		get { return GameObject.Find("Player").GetComponent<PlayerController>(); }
+	}
+
+	/// <summary>Runs frames until pCondition holds (at most pSeconds); false if it never did.</summary>
+	protected static bool WaitUntil(Func<bool> pCondition, float pSeconds) {
+		for (int i = 0; i < pSeconds / EngineHost.FixedStep; i++) {
+			if (pCondition()) {
+				return true;
+			}
+			EngineHost.Step();
+		}
+		return pCondition();
+	}
+
+	/// <summary>Boots, chooses the hero and the level (unlocked as a saved game would have it), and waits for its objective dialog.</summary>
+	protected static void OpenLevel(int pLevel, string pHero = "Male") {
+		PlayerPrefs.SetInt("unlockedLevel", pLevel);
+		ToLevelSelection(pHero);
+		Do(pLevel < 15 ? "wait 0" : "click Next", "click Page" + (pLevel < 15 ? 1 : 2) + "/" + pLevel, "wait 5.2");
+	}
+
 	/// <summary>From boot to the main menu, then through hero choice into level selection.</summary>
 	protected static void ToLevelSelection(string pHero = "Male") {
-		Do("wait 2.5", "click Play", "click " + pHero, "click Select", "wait 2");
+		Do("wait 2.5", "click Play", pHero == "Female" ? "click Female" : "wait 0", "click Select", "wait 2");
 	}
 }
