@@ -237,7 +237,8 @@ public static class LevelScene {
 		previous.onClick.AddListener(() => hud.ShowPreviousWeapon(previous.gameObject));
 		SceneKit.Button("Pause", menu, hud.PauseGame);
 		SceneKit.Button("Map", menu, hud.ShowMap);
-		hud.mVisblePowerBtn = SceneKit.Button("UsePower", menu, hud.UseInvisiblePower, false).transform;
+		// Shown from the start, so power bought in the main menu can be used; HUD hides it once used.
+		hud.mVisblePowerBtn = SceneKit.Button("UsePower", menu, hud.UseInvisiblePower).transform;
 
 		Transform objective = hud.mObjectiveMenu = Dialog("ObjectiveDialog", r);
 		hud.mObjective1 = SceneKit.Text("Objective1", objective).transform;

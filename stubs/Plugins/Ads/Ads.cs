@@ -10,7 +10,8 @@ public static class AdNetworks {
 public class ConsoliAds {
 	private static ConsoliAds mInstance;
 
-	public string gpMoreAppsURL = "https://play.google.com/store/apps";
+	// A setting: the scene sets the more-games address.
+	public string gpMoreAppsURL = string.Empty;
 
 	public static ConsoliAds Instance {
 		get {

@@ -14,9 +14,6 @@ public static class GSSInAppPurchases {
 
 	public static void PurchaseItem(string pSku, IGSSInAppPurchases pListener) {
 		Debug.Log("GSSInAppPurchases.PurchaseItem " + pSku + (PayForTests ? " paid" : " canceled"));
-		if (pListener == null) {
-			return;
-		}
 		if (PayForTests) {
 			pListener.PurchaseSuccessful(pSku);
 		} else {
