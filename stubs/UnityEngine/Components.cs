@@ -22,7 +22,6 @@ namespace UnityEngine {
 	public sealed class Light : Behaviour {
 		public float intensity = 1f;
 		public float range = 10f;
-		public Color color = Color.white;
 	}
 
 	/// <summary>There is no animation data: a clip is just a name. The current clip counts as playing for its first second.</summary>
@@ -175,5 +174,5 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum TouchScreenKeyboardType { Default, NumberPad }
 }

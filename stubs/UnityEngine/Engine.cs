@@ -200,8 +200,6 @@ namespace UnityEngine {
 			pCoroutine.mUntil = Time.sTime;
 			if (pCoroutine.mRoutine.Current is WaitForSeconds wait) {
 				pCoroutine.mUntil = Time.sTime + wait.mSeconds;
-			} else if (pCoroutine.mRoutine.Current is AsyncOperation operation) {
-				pCoroutine.mOperation = operation;
 			}
 		}
 
@@ -287,13 +285,10 @@ namespace UnityEngine {
 				}
 			}
 			foreach (Coroutine coroutine in sCoroutines.ToArray()) {
-				if (!coroutine.mDone && !coroutine.mOwner.IsDead && coroutine.mFrame < Time.frameCount && Time.sTime + 1e-6 >= coroutine.mUntil
-					&& (coroutine.mOperation == null || coroutine.mOperation.isDone)) {
-					coroutine.mOperation = null;
+				if (!coroutine.mDone && !coroutine.mOwner.IsDead && coroutine.mFrame < Time.frameCount && Time.sTime + 1e-6 >= coroutine.mUntil) {
 					Advance(coroutine);
 				}
 			}
-			sCoroutines.RemoveAll(coroutine => coroutine.mDone);
 			Call("LateUpdate");
 			foreach (Object item in sToDestroy.ToArray()) {
 				if (item is GameObject go) {
@@ -398,7 +393,6 @@ namespace UnityEngine {
 		internal bool mDone;
 		internal int mFrame;
 		internal double mUntil;
-		internal AsyncOperation mOperation;
 	}
 
 	public class AsyncOperation : YieldInstruction {
@@ -413,13 +407,11 @@ namespace UnityEngine {
 		public static float timeScale = 1f;
 		public static int frameCount { get; internal set; }
 		public static float time { get { return (float)sTime; } }
-		public static float unscaledTime { get { return (float)sUnscaledTime; } }
 		public static float deltaTime { get { return EngineHost.FixedStep * timeScale; } }
 		public static float unscaledDeltaTime { get { return EngineHost.FixedStep; } }
-		public static float fixedDeltaTime { get { return EngineHost.FixedStep; } }
 	}
 
-	public enum KeyCode { None, Escape, Return, Space, Backspace, Tab }
+	public enum KeyCode { None, Escape }
 
 	public static class Input {
 		public static bool GetKeyDown(KeyCode key) { return Engine.sKeys.Contains(key); }
@@ -436,7 +428,6 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.WriteLine(exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace); }
 	}
@@ -463,11 +454,7 @@ namespace UnityEngine {
 		}
 
 		public static int GetInt(string key, int defaultValue) { return sValues.TryGetValue(key, out int value) ? value : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static void SetInt(string key, int value) { sValues[key] = value; }
-		public static bool HasKey(string key) { return sValues.ContainsKey(key); }
-		public static void DeleteKey(string key) { sValues.Remove(key); }
-		public static void DeleteAll() { sValues.Clear(); }
 
 		public static void Save() {
 			if (sFilePath != null) {

@@ -7,24 +7,8 @@ namespace UnityEngine {
 
 		public Vector2(float pX, float pY) { x = pX; y = pY; }
 
-		public static Vector2 zero => new Vector2(0f, 0f);
-		public float sqrMagnitude => x * x + y * y;
-		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
-		public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : zero;
-
-		public static Vector2 operator +(Vector2 pA, Vector2 pB) => new Vector2(pA.x + pB.x, pA.y + pB.y);
-		public static Vector2 operator -(Vector2 pA, Vector2 pB) => new Vector2(pA.x - pB.x, pA.y - pB.y);
-		public static Vector2 operator *(Vector2 pV, float pF) => new Vector2(pV.x * pF, pV.y * pF);
-		public static Vector2 operator *(float pF, Vector2 pV) => pV * pF;
-		public static Vector2 operator /(Vector2 pV, float pF) => new Vector2(pV.x / pF, pV.y / pF);
-		public static bool operator ==(Vector2 pA, Vector2 pB) => (pA - pB).sqrMagnitude < 1e-10f;
-		public static bool operator !=(Vector2 pA, Vector2 pB) => !(pA == pB);
 		public static implicit operator Vector3(Vector2 pV) => new Vector3(pV.x, pV.y, 0f);
 		public static implicit operator Vector2(Vector3 pV) => new Vector2(pV.x, pV.y);
-
-		public override bool Equals(object pOther) => pOther is Vector2 lV && x.Equals(lV.x) && y.Equals(lV.y);
-		public override int GetHashCode() => HashCode.Combine(x, y);
-		public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2})");
 	}
 
 	public struct Vector3 {
@@ -36,11 +20,8 @@ namespace UnityEngine {
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
 		public static Vector3 up => new Vector3(0f, 1f, 0f);
-		public static Vector3 down => new Vector3(0f, -1f, 0f);
 		public static Vector3 forward => new Vector3(0f, 0f, 1f);
-		public static Vector3 back => new Vector3(0f, 0f, -1f);
 		public static Vector3 right => new Vector3(1f, 0f, 0f);
-		public static Vector3 left => new Vector3(-1f, 0f, 0f);
 
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
@@ -49,15 +30,12 @@ namespace UnityEngine {
 
 		public static Vector3 operator +(Vector3 pA, Vector3 pB) => new Vector3(pA.x + pB.x, pA.y + pB.y, pA.z + pB.z);
 		public static Vector3 operator -(Vector3 pA, Vector3 pB) => new Vector3(pA.x - pB.x, pA.y - pB.y, pA.z - pB.z);
-		public static Vector3 operator -(Vector3 pV) => new Vector3(-pV.x, -pV.y, -pV.z);
 		public static Vector3 operator *(Vector3 pV, float pF) => new Vector3(pV.x * pF, pV.y * pF, pV.z * pF);
-		public static Vector3 operator *(float pF, Vector3 pV) => pV * pF;
 		public static Vector3 operator /(Vector3 pV, float pF) => new Vector3(pV.x / pF, pV.y / pF, pV.z / pF);
 		public static bool operator ==(Vector3 pA, Vector3 pB) => (pA - pB).sqrMagnitude < 1e-10f;
 		public static bool operator !=(Vector3 pA, Vector3 pB) => !(pA == pB);
 
 		public static float Distance(Vector3 pA, Vector3 pB) => (pA - pB).magnitude;
-		public static float Dot(Vector3 pA, Vector3 pB) => pA.x * pB.x + pA.y * pB.y + pA.z * pB.z;
 		public static Vector3 Cross(Vector3 pA, Vector3 pB) =>
 			new Vector3(pA.y * pB.z - pA.z * pB.y, pA.z * pB.x - pA.x * pB.z, pA.x * pB.y - pA.y * pB.x);
 		public static Vector3 Scale(Vector3 pA, Vector3 pB) => new Vector3(pA.x * pB.x, pA.y * pB.y, pA.z * pB.z);
@@ -68,18 +46,6 @@ namespace UnityEngine {
 			float lDist = lDiff.magnitude;
 			if (lDist <= pMaxDelta || lDist == 0f) return pTarget;
 			return pCurrent + lDiff / lDist * pMaxDelta;
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 pV, float pMax) {
-			float lSqr = pV.sqrMagnitude;
-			if (lSqr <= pMax * pMax) return pV;
-			return pV / (float)Math.Sqrt(lSqr) * pMax;
-		}
-
-		public static float Angle(Vector3 pFrom, Vector3 pTo) {
-			float lDenom = (float)Math.Sqrt(pFrom.sqrMagnitude * pTo.sqrMagnitude);
-			if (lDenom < 1e-15f) return 0f;
-			return (float)Math.Acos(Mathf.Clamp(Dot(pFrom, pTo) / lDenom, -1f, 1f)) * Mathf.Rad2Deg;
 		}
 
 		public override bool Equals(object pOther) => pOther is Vector3 lV && x.Equals(lV.x) && y.Equals(lV.y) && z.Equals(lV.z);
@@ -175,39 +141,21 @@ namespace UnityEngine {
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
-		public const float Infinity = float.PositiveInfinity;
 
-		public static float Abs(float pF) => Math.Abs(pF);
-		public static int Abs(int pI) => Math.Abs(pI);
 		public static float Min(float pA, float pB) => pA < pB ? pA : pB;
-		public static int Min(int pA, int pB) => pA < pB ? pA : pB;
 		public static float Max(float pA, float pB) => pA > pB ? pA : pB;
-		public static int Max(int pA, int pB) => pA > pB ? pA : pB;
 		public static float Sqrt(float pF) => (float)Math.Sqrt(pF);
-		public static float Sin(float pF) => (float)Math.Sin(pF);
-		public static float Cos(float pF) => (float)Math.Cos(pF);
 		public static float Atan2(float pY, float pX) => (float)Math.Atan2(pY, pX);
 		public static float Clamp(float pV, float pMin, float pMax) => pV < pMin ? pMin : pV > pMax ? pMax : pV;
-		public static int Clamp(int pV, int pMin, int pMax) => pV < pMin ? pMin : pV > pMax ? pMax : pV;
 		public static float Clamp01(float pV) => Clamp(pV, 0f, 1f);
 		public static float Lerp(float pA, float pB, float pT) => pA + (pB - pA) * Clamp01(pT);
 		public static float LerpAngle(float pA, float pB, float pT) => pA + DeltaAngle(pA, pB) * Clamp01(pT);
 		public static float Sign(float pF) => pF >= 0f ? 1f : -1f;
-		public static bool Approximately(float pA, float pB) =>
-			Math.Abs(pB - pA) < Math.Max(1e-6f * Math.Max(Math.Abs(pA), Math.Abs(pB)), Epsilon * 8f);
-		public static int RoundToInt(float pF) => (int)Math.Round(pF);
-		public static int FloorToInt(float pF) => (int)Math.Floor(pF);
 		public static float Repeat(float pT, float pLength) => Clamp(pT - (float)Math.Floor(pT / pLength) * pLength, 0f, pLength);
 
 		public static float DeltaAngle(float pCurrent, float pTarget) {
 			float lDelta = Repeat(pTarget - pCurrent, 360f);
 			return lDelta > 180f ? lDelta - 360f : lDelta;
-		}
-
-		public static float MoveTowards(float pCurrent, float pTarget, float pMaxDelta) {
-			if (Math.Abs(pTarget - pCurrent) <= pMaxDelta) return pTarget;
-			return pCurrent + Sign(pTarget - pCurrent) * pMaxDelta;
 		}
 	}
 
@@ -230,10 +178,6 @@ namespace UnityEngine {
 		public Color(float pR, float pG, float pB, float pA) { r = pR; g = pG; b = pB; a = pA; }
 
 		public static Color white => new Color(1f, 1f, 1f);
-		public static Color black => new Color(0f, 0f, 0f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
-		public static Color green => new Color(0f, 1f, 0f);
-		public static Color red => new Color(1f, 0f, 0f);
 
 		public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
 	}
@@ -241,7 +185,6 @@ namespace UnityEngine {
 	public struct Keyframe {
 		public float time, value, inTangent, outTangent;
 
-		public Keyframe(float pTime, float pValue) : this(pTime, pValue, 0f, 0f) { }
 		public Keyframe(float pTime, float pValue, float pInTangent, float pOutTangent) {
 			time = pTime; value = pValue; inTangent = pInTangent; outTangent = pOutTangent;
 		}

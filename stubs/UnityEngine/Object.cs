@@ -289,8 +289,6 @@ namespace UnityEngine {
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine); }
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.mDone = true; } }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 	}
 
 	public class Transform : Component, IEnumerable {
@@ -333,21 +331,9 @@ namespace UnityEngine {
 			Engine.Refresh(gameObject);
 		}
 
-		public Transform Find(string pPath) {
-			Transform current = this;
-			foreach (string part in pPath.Split('/')) {
-				current = current.mChildren.Find(child => child.name == part);
-				if (current == null) {
-					return null;
-				}
-			}
-			return current;
-		}
-
 		public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; } }
 		public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
 		public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
-		public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { mLocalRotation = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale { get { return mParent == null ? mLocalScale : Vector3.Scale(mParent.lossyScale, mLocalScale); } }
 
@@ -368,8 +354,6 @@ namespace UnityEngine {
 			set { rotation = Quaternion.LookRotation(value); }
 		}
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 pPoint) { return position + rotation * Vector3.Scale(lossyScale, pPoint); }
 
@@ -382,10 +366,6 @@ namespace UnityEngine {
 		static float Divide(float pValue, float pBy) { return pBy == 0f ? 0f : pValue / pBy; }
 
 		public Vector3 TransformDirection(Vector3 pDirection) { return rotation * pDirection; }
-
-		public void Translate(Vector3 pOffset) { position += rotation * pOffset; }
-
-		public void Rotate(Vector3 pEulers) { mLocalRotation = mLocalRotation * Quaternion.Euler(pEulers); }
 
 		internal override void CopyFrom(Component pSource, Dictionary<Object, Object> pMap) { }
 

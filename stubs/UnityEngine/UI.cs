@@ -13,7 +13,6 @@ namespace UnityEngine.Events {
 		readonly List<UnityAction> mListeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { mListeners.Add(call); }
-		public void RemoveAllListeners() { mListeners.Clear(); }
 
 		public void Invoke() {
 			foreach (UnityAction listener in mListeners.ToArray()) {
@@ -30,7 +29,6 @@ namespace UnityEngine.Events {
 		readonly List<UnityAction<T0>> mListeners = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) { mListeners.Add(call); }
-		public void RemoveAllListeners() { mListeners.Clear(); }
 
 		public void Invoke(T0 arg0) {
 			foreach (UnityAction<T0> listener in mListeners.ToArray()) {
@@ -84,7 +82,7 @@ namespace UnityEngine.UI {
 	}
 
 	public class InputField : MonoBehaviour {
-		public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
+		public enum CharacterValidation { None, Integer }
 
 		public CharacterValidation characterValidation;
 		public TouchScreenKeyboardType keyboardType;
@@ -104,14 +102,13 @@ namespace UnityEngine.UI {
 		}
 
 		string Validate(string pText) {
-			if (characterValidation != CharacterValidation.Integer && characterValidation != CharacterValidation.Decimal) {
+			if (characterValidation != CharacterValidation.Integer) {
 				return pText;
 			}
 			var kept = new System.Text.StringBuilder();
 			foreach (char c in pText) {
 				bool sign = c == '-' && kept.Length == 0;
-				bool point = c == '.' && characterValidation == CharacterValidation.Decimal && kept.ToString().IndexOf('.') < 0;
-				if (char.IsDigit(c) || sign || point) {
+				if (char.IsDigit(c) || sign) {
 					kept.Append(c);
 				}
 			}
