@@ -13,7 +13,8 @@
 // - Monster 0 (a mummy) chases the hero from the start; odd monsters (witches, bosses) patrol on x = 0
 //   between z - 1.7 and z + 1.7; the others rise and stand until hit; a hit monster chases. A chaser stops
 //   0.3 short of touching: to strike it, `click Hit` then `stick` toward it for 0.3 s and back; stepping in
-//   while it attacks (and not striking) hurts the hero.
+//   while it attacks (and not striking) hurts the hero. On levels whose chest holds no quest item, the boss
+//   throws out a Potion-050 5 s after its death.
 // - Pickups: from the start `stick 1 0` meets one every 2 s. Merchant: `stick 0 -1`, `wait 2.6`.
 //   Coffin: `stick -1 0`, `wait 2.3`. The Hag vanishes when touched and comes back 3 units away (3 times).
 // - The chest's coins, gems and quest items land on x -14..-12, z -1..1: walk west along z = 0 from x = -10
@@ -30,7 +31,7 @@ public static class LevelScene {
 	private static readonly int[] mMonsterHealth = { 10, 15, 20, 30 };
 	private static readonly string[] mQuestNames = { "Key", "Mask", "Scroll", "Treasure Chest" };
 
-	private static Transform mCoin, mGem, mMagicBall, mEndingParticals;
+	private static Transform mCoin, mGem, mPotion, mMagicBall, mEndingParticals;
 	private static Transform[] mQuestItems;
 
 	public static void Build() {
@@ -48,6 +49,7 @@ public static class LevelScene {
 		// Prefabs the monsters, the chest and the HUD instantiate.
 		mCoin = Asset("Coin", "Coin", 0.75f);
 		mGem = Asset("Gem", "Gem", 0.75f);
+		mPotion = Asset("Potion-050", "Potion", 0.75f);
 		mMagicBall = Asset("MagicBall", "MagicBall", 0.25f);
 		mMagicBall.gameObject.AddComponent<FireGreenBall>();
 		mEndingParticals = Asset("EndingParticals", "Untagged", 0f);
@@ -72,8 +74,14 @@ public static class LevelScene {
 		Transform level = EngineHost.CreatePrefab("Level" + (pLevel + 1)).transform;
 		Player(level);
 		Player(level);
+		List<Transform> items = new List<Transform>();
+		for (int i = 0; i < mQuestNames.Length; i++) {
+			if (GameConstants.Objective_Texts[pLevel, 2].Contains(mQuestNames[i])) {
+				items.Add(mQuestItems[i]);
+			}
+		}
 		for (int i = 0; i < GameConstants.totalEnemiesKillInEachLevel[pLevel]; i++) {
-			Monster(level, i);
+			Monster(level, i, items.Count == 0);
 		}
 		GameObject hag = Enemy(level, "Hag", -8f, 10f, 0.5f);
 		hag.AddComponent<BoxCollider>();
@@ -86,12 +94,6 @@ public static class LevelScene {
 		box.gemsHold = 2;
 		box.coin = mCoin;
 		box.gem = mGem;
-		List<Transform> items = new List<Transform>();
-		for (int i = 0; i < mQuestNames.Length; i++) {
-			if (GameConstants.Objective_Texts[pLevel, 2].Contains(mQuestNames[i])) {
-				items.Add(mQuestItems[i]);
-			}
-		}
 		box.mExtraIteams = items.ToArray();
 		box.isExtraItemsExist = items.Count > 0;
 
@@ -135,8 +137,9 @@ public static class LevelScene {
 		return new Material(Shader.Find("Mobile/Bumped Diffuse"));
 	}
 
-	/// <summary>Monster pIndex of a level: type pIndex % 4, standing at (0, 10 + 6 * pIndex).</summary>
-	private static void Monster(Transform pLevel, int pIndex) {
+	/// <summary>Monster pIndex of a level: type pIndex % 4, standing at (0, 10 + 6 * pIndex). A boss on a level whose
+	/// chest holds no quest item (pBossPotion) throws out a potion 5 s after its death.</summary>
+	private static void Monster(Transform pLevel, int pIndex, bool pBossPotion) {
 		int type = pIndex % 4;
 		float z = 10f + 6f * pIndex;
 		GameObject monster = Enemy(pLevel, mMonsterNames[type], 0f, z, type == 3 ? 0.8f : 0.5f);
@@ -147,6 +150,10 @@ public static class LevelScene {
 		ai.coinsHold = type == 3 ? 5 : 2;
 		ai.gemsHold = type == 3 ? 2 : 1;
 		ai.isAlwaysTracking = pIndex == 0;
+		if (type == 3 && pBossPotion) {
+			ai.mExtraIteams = new Transform[] { mPotion };
+			ai.isExtraItemsExist = true;
+		}
 		if (pIndex % 2 == 1) {
 			ai.patrolWayPoints = new Transform[] { Put(pLevel, monster.name + pIndex + "_Waypoint0", "Untagged", 0f, z - 3f, 0f).transform,
 				Put(pLevel, monster.name + pIndex + "_Waypoint1", "Untagged", 0f, z + 3f, 0f).transform };
@@ -208,7 +215,7 @@ public static class LevelScene {
 	// ---- the HUD ----
 
 	private static void Hud(Transform pChestCamera) {
-		GameObject root = SceneKit.Ui("HUD");
+		GameObject root = SceneKit.Canvas("HUD");
 		root.tag = "HUD";
 		HUD hud = root.AddComponent<HUD>();
 		Transform r = root.transform;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public static class LoadingScene {
 
 	public static void Build() {
-		GameObject canvas = SceneKit.Ui("Canvas");
+		GameObject canvas = SceneKit.Canvas("Canvas");
 		Loading loading = canvas.AddComponent<Loading>();
 		loading.mFireFrame = SceneKit.Sprites("Fire0", "Fire1", "Fire2", "Fire3");
 		loading.mFire = SceneKit.Image("Fire", canvas.transform, "Fire0").transform;

@@ -25,7 +25,7 @@ public static class MainMenuScene {
 		follow.targetMale = male;
 		follow.targetFemale = female;
 
-		GameObject canvas = SceneKit.Ui("Canvas");
+		GameObject canvas = SceneKit.Canvas("Canvas");
 		MainMenu menu = canvas.AddComponent<MainMenu>();
 		Transform root = canvas.transform;
 		menu.players = new Transform[] { male, female };

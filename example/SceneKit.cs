@@ -17,6 +17,13 @@ public static class SceneKit {
 		return Place(new GameObject(pName, typeof(RectTransform)), pParent, pActive);
 	}
 
+	/// <summary>A screen-space canvas: a UI root standing at the screen's centre, as Unity places one.</summary>
+	public static GameObject Canvas(string pName) {
+		GameObject canvas = Ui(pName);
+		canvas.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+		return canvas;
+	}
+
 	public static Button Button(string pName, Transform pParent, UnityAction pOnClick, bool pActive = true) {
 		GameObject obj = Ui(pName, pParent, pActive);
 		obj.AddComponent<Image>();

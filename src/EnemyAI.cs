@@ -722,6 +722,8 @@ public class EnemyAI : MonoBehaviour
 				randNoZ = Random.Range(0,1000)%2;
 
 				GameObject tempObj = Instantiate(extraItem.gameObject, transform.position, Quaternion.identity) as GameObject;
+				// The clone keeps the item's name, which a pickup reads its share from ("Potion-050").
+				tempObj.name = extraItem.name;
 
 				Vector3 temp = new Vector3(transform.position.x+randNoX, transform.position.y+3, transform.position.z+randNoZ);
 

@@ -72,6 +72,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 			         mFuelMenu.gameObject.activeSelf || mInAppMenu.gameObject.activeSelf || 
 			         mConvertGemsIntoCoinsMenu.gameObject.activeSelf || mNeedToBuyCoinsAndGemsDialog.gameObject.activeSelf) {
 
+				HideCurrentDialog (mWeaponsMenu.gameObject);	// as a dialog's Close does, which also ends level 4's weapon offer
 				mHealthMenu.gameObject.SetActive (false);
 				mVisiblePowerMenu.gameObject.SetActive (false);
 				mWeaponsMenu.gameObject.SetActive (false);
@@ -182,7 +183,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 				GameConstants.currentWeapon += 1;
 			}
 
-			if(m_WeapLoopCheck >= 3 && previousUnLock)
+			if((m_WeapLoopCheck >= 3 && previousUnLock) || GameConstants.currentWeapon >= GameConstants.unlockedWeapons.Length)
 			{
 				GameConstants.currentWeapon = -1;
 				mHitBtn.GetComponent<Image> ().sprite = weaponsPics [3];
@@ -467,7 +468,9 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	public void HideCurrentDialog(GameObject pCurrentDialog)
 	{
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);
-		if (GameConstants.currentLevel == 3 && mWeaponsMenu.gameObject.activeSelf && !isStoreOpened) {
+		// Every way out of level 4's weapon offer (its Close, or closing the need-to-buy, in-app or conversion dialog it led to) resumes play.
+		if (GameConstants.currentLevel == 3 && !isStoreOpened && (mWeaponsMenu.gameObject.activeSelf || mNeedToBuyCoinsAndGemsDialog.gameObject.activeSelf ||
+		                                                          mInAppMenu.gameObject.activeSelf || mConvertGemsIntoCoinsMenu.gameObject.activeSelf)) {
 			mHUDMenu.gameObject.SetActive(true);
 			mMap.gameObject.SetActive (true);
 			GameConstants.currentGameState = GameConstants.Level_Play;
@@ -608,6 +611,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 
 	public void ShowInAppDialog()
 	{
+		mStoreMenu.gameObject.SetActive (false);
 		ConsoliAds.Instance.LogScreen ("Store:InApp:");
 
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);

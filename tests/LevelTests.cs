@@ -50,17 +50,23 @@ public class LevelTests : GameTest {
 		Assert.True(Shown("WeaponsDialog"));
 		Assert.False(Shown("HUDMenu"));
 		Assert.Equal(GameConstants.Level_Paused, GameConstants.currentGameState);
+		// 4 gems are too few: "need to buy" opens, and Escape from it resumes play as the offer's Close does.
+		Do("click Weapons/0", "key Escape");
+		Assert.False(Shown("NeedToBuyDialog"));
+		Assert.True(Shown("HUDMenu") && Shown("MiniMap"));
+		Assert.Equal(GameConstants.Level_Play, GameConstants.currentGameState);
+		Do("click Pause", "click Restart", "wait 1.7", "click OK");
+		Assert.False(Shown("WeaponsDialog"));
+
+		PlayerPrefs.SetInt("IsWeaponBuyed", 0);
 		PlayerPrefs.SetInt("GemsInHand", 9);
 		GameConstants.currentGemInHand = 9;
-		Do("click Weapons/1");
+		Do("click Pause", "click Restart", "wait 1.7", "click OK", "click Weapons/1");
 		Assert.False(GameConstants.unlockedWeapons[1]);
 		Do("click Weapons/0", "click WeaponsDialog/Close", "wait 1");
 		Assert.True(Shown("HUDMenu"));
 		Assert.Equal(0, GameConstants.currentWeapon);
 		Assert.True(Hero.mWeapons[0].gameObject.activeSelf);
-
-		Do("click Pause", "click Restart", "wait 1.7", "click OK");
-		Assert.False(Shown("WeaponsDialog"));
 	}
 
 	[Fact]
@@ -135,7 +141,8 @@ public class LevelTests : GameTest {
 	[Fact]
 	public void Strikes_CostTheMonsterTheWeaponsPower_AtZeroItDropsLootVanishesAndCounts() {
 		OpenLevel(0);
-		Do("click OK");
+		Do("click OK", "click NextWeapon");
+		Assert.Equal(-1, GameConstants.currentWeapon);
 		EnemyAI mummy = Monster("Mummy");
 		Assert.True(WaitUntil(() => mummy.GetComponent<NavMeshAgent>().remainingDistance <= 1.3f && Gap(mummy, Hero) < 1.4f, 10f));
 		Do("wait 1.5", "click Hit", "stick 0 1", "wait 0.2", "stick 0 -1", "wait 0.3", "release");
@@ -147,6 +154,28 @@ public class LevelTests : GameTest {
 		Do("wait 5.2");
 		Assert.True(mummy == null);
 		Assert.Equal(1, GameConstants.totalEnemiesKilledInCurrentLevel);
+	}
+
+	[Fact]
+	public void TheBoss_ThrowsOutItsPotion5sAfterDeath_ItRestoresHealth() {
+		OpenLevel(4);
+		Do("click OK");
+		EnemyAI boss = Monster("Boss");
+		boss.enemyHealth = 5;
+		Vector3 place = boss.transform.position;
+		Do("click Hit");
+		Hero.transform.position = place;
+		Do("wait 0.1");
+		Assert.True(boss.isDied);
+		Hero.transform.position = place + new Vector3(4f, 0f, 0f);
+		Hero.setPlayerHealth(30);
+		Do("wait 5.2");
+		GameObject potion = GameObject.FindGameObjectsWithTag("Potion").Single(p => p.transform.parent == null);
+		Do("wait 2.5");
+		Hero.transform.position = potion.transform.position;
+		Do("wait 0.1");
+		Assert.True(potion == null);
+		Assert.Equal(30 + GameConstants.playerHealthInEachLevel[4] / 2, Hero.getPlayerHealth());
 	}
 
 	[Fact]

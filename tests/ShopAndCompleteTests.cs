@@ -160,6 +160,10 @@ public class ShopAndCompleteTests : GameTest {
 		Do("click Fuel", "key Escape");
 		Assert.False(Shown("FuelDialog"));
 		Assert.True(Shown("StoreDialog"));
+		Do("click InApp", "key Escape");
+		Assert.False(Shown("InAppDialog"));
+		Assert.True(Shown("StoreDialog"));
+		Assert.NotNull(Find("Merchant"));
 	}
 
 	[Fact]
