@@ -80,7 +80,6 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 				mInAppMenu.gameObject.SetActive (false);
 				mConvertGemsIntoCoinsMenu.gameObject.SetActive (false);
 				mNeedToBuyCoinsAndGemsDialog.gameObject.SetActive (false);
-				mStoreMenu.gameObject.SetActive (isStoreOpened);
 
 			} else if (mObjectiveMenu.gameObject.activeSelf) {
 				HideObjectiveDialog ();
