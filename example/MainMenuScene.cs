@@ -124,7 +124,6 @@ public static class MainMenuScene {
 		MenuPlayerController controller = hero.AddComponent<MenuPlayerController>();
 		controller.patrolWayPoints = new Transform[] { exit.transform };
 		// The hero waits at its spot until its level starts, then runs straight to its exit.
-		controller.atTargetWaitTime = 1000f;
 		return hero.transform;
 	}
 

@@ -104,6 +104,7 @@ public class EnemyAI : MonoBehaviour
 		mPlayer = GameObject.FindGameObjectWithTag("Player").transform;
 
 		setPatrollingSpeed();
+		setEnemyGotHitDelayTime();
 
 		initialPosition = new Vector3();
 		initialPosition = transform.position;
@@ -243,7 +244,7 @@ public class EnemyAI : MonoBehaviour
 		
 		if(nav.remainingDistance > nav.stoppingDistance)
 		{
-			if(isAlwaysTracking && !isStartTracking)
+			if(isAlwaysTracking)
 			{
 				nav.destination = mPlayer.localPosition;
 				
@@ -396,6 +397,8 @@ public class EnemyAI : MonoBehaviour
 				isGotHitted = false;
 				
 				isDied = true;
+
+				nav.Stop();
 
 				StopCoroutine(StopGotHitting());
 
@@ -625,9 +628,9 @@ public class EnemyAI : MonoBehaviour
 		// Only enemies without a real route run back to where they started.
 		if(patrolWayPoints.Length <= 1)
 		{
-	    	nav.destination = mInitialPosition;
+	    	nav.destination = initialPosition;
 
-			transform.LookAt(mInitialPosition);
+			transform.LookAt(initialPosition);
 
 			nav.speed = fastSpeed;
 

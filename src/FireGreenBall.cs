@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Magic ball that flies toward the player's chest height over 1 s and removes itself after 1.51 s.
+/// Magic ball that flies toward the player's chest height over 1 s, after an optional 0.7 s delay, and removes
+/// itself 0.51 s after its flight ends.
 /// </summary>
 public class FireGreenBall : MonoBehaviour 
 {
@@ -40,9 +41,8 @@ public class FireGreenBall : MonoBehaviour
 		{
 			timeCount += Time.deltaTime;
 			
-			// 1.51 s covers the 1 s flight plus a small margin. The optional 0.7 s delay is not
-			// included in this timer.
-			if(timeCount >= 1.51f)
+			// The 1 s flight, its optional 0.7 s delay and a small margin.
+			if(timeCount >= (isDelayRequired ? 2.21f : 1.51f))
 			{
 				Destroy(gameObject);
 			}

@@ -493,7 +493,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 			PlayerPrefs.Save ();
 			pFuelPercentIndex.SetActive (false);
 
-			ConsoliAds.Instance.LogScreen("Store:FuelSelected:" + pFuelPercentIndex);
+			ConsoliAds.Instance.LogScreen("Store:FuelSelected:" + mFuelIndex);
 
 			mSoundManager.PlaySound(mSoundManager.selectionSoundClip);
 		} else {
@@ -528,7 +528,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 			mVisblePowerBtn.gameObject.SetActive(true);
 			pVisiblePowerIndex.SetActive (false);
 
-			ConsoliAds.Instance.LogScreen("Store:VisiblePowerSelected:" + pVisiblePowerIndex);
+			ConsoliAds.Instance.LogScreen("Store:VisiblePowerSelected:" + mVisiblePowerIndex);
 			
 			mSoundManager.PlaySound(mSoundManager.selectionSoundClip);
 		} else {
@@ -569,7 +569,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 				pWeaponIndex.transform.localScale = new Vector3(1f,1f,1f);
 			}
 			mSoundManager.PlaySound(mSoundManager.selectionSoundClip);
-			ConsoliAds.Instance.LogScreen("Store:WeaponSelected:" + pWeaponIndex);
+			ConsoliAds.Instance.LogScreen("Store:WeaponSelected:" + pWeaponNo);
 		} else {
 			mWeaponsMenu.gameObject.SetActive (false);
 			mNeedToBuyCoinsAndGemsDialog.gameObject.SetActive (true);
@@ -588,7 +588,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 			PlayerPrefs.Save ();
 			pHealthPercentIndex.SetActive (false);
 
-			ConsoliAds.Instance.LogScreen("Store:HealthSelected:" + pHealthPercentIndex);
+			ConsoliAds.Instance.LogScreen("Store:HealthSelected:" + mHealthIndex);
 
 			mSoundManager.PlaySound(mSoundManager.selectionSoundClip);
 		} else {
@@ -641,8 +641,8 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 
 	public void CalculateGemsIntoCoins()
 	{
-		if (mGemsConvertInFd.text.Length > 0) {
-			int mConvertGems = int.Parse(mGemsConvertInFd.text);
+		int mConvertGems;
+		if (int.TryParse(mGemsConvertInFd.text, out mConvertGems) && mConvertGems >= 0) {
 			if(mConvertGems <= GameConstants.currentGemInHand)
 			{
 				mCoinsConvertTxt.text = ((mConvertGems)*100).ToString("n0");
@@ -660,7 +660,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	{
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);
 		int mConvertGems;
-		if (int.TryParse(mGemsConvertInFd.text, out mConvertGems) && mConvertGems <= GameConstants.currentGemInHand) {
+		if (int.TryParse(mGemsConvertInFd.text, out mConvertGems) && mConvertGems >= 0 && mConvertGems <= GameConstants.currentGemInHand) {
 			GameConstants.currentGemInHand -= mConvertGems;
 			GameConstants.currentCoinsInHand += (mConvertGems*100);
 			

@@ -333,7 +333,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 			PlayerPrefs.Save();
 			pVisiblePowerIndex.SetActive(false);
 			mSoundManager.PlaySound(32);
-			ConsoliAds.Instance.LogScreen("Store:VisiblePowerSelected:" + pVisiblePowerIndex);
+			ConsoliAds.Instance.LogScreen("Store:VisiblePowerSelected:" + vpIndex);
 		}else{
 			mVisiblePowerMenu.gameObject.SetActive(false);
 			mNeedToBuyCoinsAndGemsDialog.gameObject.SetActive(true);
@@ -358,7 +358,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 			PlayerPrefs.Save();
 			mWeapons.GetChild(wpIndex).GetChild(0).gameObject.SetActive(false);
 			mSoundManager.PlaySound(32);
-			ConsoliAds.Instance.LogScreen("Store:WeaponSelected:" + pWeaponIndex);
+			ConsoliAds.Instance.LogScreen("Store:WeaponSelected:" + wpIndex);
 		}else{
 			mWeaponsMenu.gameObject.SetActive(false);
 			mNeedToBuyCoinsAndGemsDialog.gameObject.SetActive(true);
@@ -394,8 +394,8 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	}
 	
 	public void CalculateGemsIntoCoins(){
-		if(mGemsConvertInFd.text.Length > 0){
-			int gemsToConvert = int.Parse(mGemsConvertInFd.text);
+		int gemsToConvert;
+		if(int.TryParse(mGemsConvertInFd.text, out gemsToConvert) && gemsToConvert >= 0){
 			if(gemsToConvert <= GameConstants.currentGemInHand){
 				mCoinsConvertTxt.text = (gemsToConvert * 100).ToString("n0");
 				PredictCoinsAndGemsText(gemsToConvert);
@@ -409,8 +409,8 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	
 	public void GemsConvertedIntoCoins(){
 		mSoundManager.PlaySound(0);		
-		int gemsToConvert = int.Parse(mGemsConvertInFd.text);
-		if(gemsToConvert <= GameConstants.currentGemInHand){
+		int gemsToConvert;
+		if(int.TryParse(mGemsConvertInFd.text, out gemsToConvert) && gemsToConvert >= 0 && gemsToConvert <= GameConstants.currentGemInHand){
 			GameConstants.currentGemInHand = GameConstants.currentGemInHand - gemsToConvert;
 			GameConstants.currentCoinsInHand += gemsToConvert * 100;
 			

@@ -11,6 +11,7 @@ public class MenuPlayerController : MonoBehaviour {
 	public Transform[] patrolWayPoints;
 	public float atTargetWaitTime = 1f;
 	public bool isStartPatrolling;
+	private bool isPatrolling;
 	
 	void Awake () {
 		nav = GetComponent<NavMeshAgent>();
@@ -29,10 +30,13 @@ public class MenuPlayerController : MonoBehaviour {
 	void FixedUpdate () {
 		if(isStartPatrolling){
 			isStartPatrolling = false;
+			isPatrolling = true;
 			InitAgent();
 			mAnimation.CrossFade("Indy_Run");
 		}
-		Patrol();
+		if(isPatrolling){
+			Patrol();
+		}
 	}
 	
 	void Patrol () {

@@ -528,6 +528,8 @@ public class PlayerController : MonoBehaviour {
 	/// </summary>
 	public void showInvisiblePower()
 	{
+		// A countdown already running goes on with the new count; a second one would drain it as well.
+		bool isCountdownRunning = GameConstants.isPlayerUseInvisiblePower;
 		GameConstants.isPlayerUseInvisiblePower = true;
 		if (mPlayerBodyParts != null && mPlayerBodyParts.Length > 0) {
 			foreach (Material mat in mPlayerBodyParts) {
@@ -535,7 +537,9 @@ public class PlayerController : MonoBehaviour {
 				mat.color = mColor;
 			}
 		}	
-		StartCoroutine (showPlayerInvisiblePower ());
+		if (!isCountdownRunning) {
+			StartCoroutine (showPlayerInvisiblePower ());
+		}
 	}
 
 	/// <summary>

@@ -283,10 +283,12 @@ public class SoundManager : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Stores 1 (off) and saves at once so the setting survives a quit. StartMusic writes 0 for on.
+	/// Stops the music, stores 1 (off) and saves at once so the setting survives a quit. StartMusic
+	/// writes 0 for on.
 	/// </summary>
 	public void StopMusic()
 	{
+		MusicAudioSource.Stop();
 		PlayerPrefs.SetInt("MusicStatus",1);
 		
 		PlayerPrefs.Save ();

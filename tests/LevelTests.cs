@@ -180,7 +180,7 @@ public class LevelTests : GameTest {
 
 	[Fact]
 	public void AStrikeWithAWeapon_CostsItsPower() {
-		GameConstants.unlockedWeapons[1] = true;
+		GameConstants.unlockedWeapons[0] = true;
 		OpenLevel(1);
 		Do("click OK", "click NextWeapon", "wait 1");
 		EnemyAI witch = Monster("Witch");
@@ -188,7 +188,13 @@ public class LevelTests : GameTest {
 		Hero.Attacking();
 		Hero.transform.position = witch.transform.position;
 		Do("wait 0.1");
-		Assert.Equal(health - GameConstants.weaponPowers[1], witch.enemyHealth);
+		Assert.Equal(health - GameConstants.weaponPowers[0], witch.enemyHealth);
+		// The same swing meets it again while its hit is still shown: it lands once.
+		Hero.transform.position = witch.transform.position + new Vector3(5f, 0f, 0f);
+		Do("wait 0.1");
+		Hero.transform.position = witch.transform.position;
+		Do("wait 0.1");
+		Assert.Equal(health - GameConstants.weaponPowers[0], witch.enemyHealth);
 	}
 
 	[Fact]
@@ -210,6 +216,8 @@ public class LevelTests : GameTest {
 		Do("click OK");
 		EnemyAI witch = Monster("Witch");
 		witch.GotHit();
+		// While she runs up she throws nothing; she throws once she stands before the hero.
+		Assert.False(WaitUntil(() => Find("MagicBall(Clone)") != null, 10f));
 		Assert.True(WaitUntil(() => Hero.getPlayerHealth() < GameConstants.playerHealthInEachLevel[1], 30f));
 		Assert.Equal(GameConstants.playerHealthInEachLevel[1] - GameConstants.Enemey_Green_Ball_Power, Hero.getPlayerHealth());
 	}
@@ -221,9 +229,6 @@ public class LevelTests : GameTest {
 		Do("click OK");
 		EnemyAI creature = Monster("Creature");
 		Light glow = creature.mGreenBallPosition.GetComponent<Light>();
-		// FixedUpdate runs once a frame here, and the creature's running flag flips each step: start the chase
-		// on the frame whose attack checks see it running.
-		Do("wait 0.02");
 		creature.GotHit();
 		Assert.True(WaitUntil(() => glow.intensity == 10f, 10f));
 		Assert.Equal(0.4f, glow.range);
@@ -270,8 +275,9 @@ public class LevelTests : GameTest {
 
 	[Fact]
 	public void Pickups_AddCoinsGems_RestoreCappedShares_DollMakesInvisible_CoffinOpens() {
+		PlayerPrefs.SetInt("PaidVisiblePowerTime", 20);
 		OpenLevel(0);
-		Do("click OK");
+		Do("click OK", "click UsePower");
 		Hero.setPlayerHealth(30);
 		Hero.setPlayerTorchFuel(90);
 		Do("stick 1 0", "wait 2");
@@ -284,10 +290,12 @@ public class LevelTests : GameTest {
 		Assert.InRange(Hero.getPlayerTorchFuel(), 99, 100);
 		Do("wait 2", "release");
 		Assert.True(GameConstants.isPlayerUseInvisiblePower);
-		Assert.Equal(30, Hero.getVisibilityCounter());
+		Assert.InRange(Hero.getVisibilityCounter(), 29, 30);
 		Assert.Equal(30f, Find("InvisibilityBar").GetComponent<Slider>().maxValue);
 
 		Do("stick -1 0", "wait 12.3", "release");
+		// The doll came while the used power ran: one countdown goes on, at one a second.
+		Assert.InRange(Hero.getVisibilityCounter(), 17, 18);
 		GameObject coffin = GameObject.FindGameObjectWithTag("Coffin");
 		Assert.Equal("Open", coffin.GetComponentInChildren<Animation>().CurrentClip);
 		Assert.False(coffin.GetComponent<BoxCollider>().enabled);

@@ -171,7 +171,9 @@ public class MenuTests : GameTest {
 		sound.StopMusic();
 		sound.StopSound();
 		Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefs.GetInt("MusicStatus", 0), PlayerPrefs.GetInt("SoundStatus", 0) });
+		Assert.Null(Playing(sound.MusicAudioSource));
 		sound.StartMusic();
+		Assert.Equal("gamePlayMusic", Playing(sound.MusicAudioSource));
 		sound.StartSound();
 		Assert.Equal(new[] { 0, 0 }, new[] { PlayerPrefs.GetInt("MusicStatus", 1), PlayerPrefs.GetInt("SoundStatus", 1) });
 	}

@@ -46,8 +46,10 @@ public class ShopAndCompleteTests : GameTest {
 		Do("click Weapons/1");
 		Assert.True(Shown("NeedToBuyDialog"));
 		int mark = Mark();
-		Do("click Buy", "click gems40", "click GemsToCoins", "type GemsInput 1");
+		Do("click Buy", "click gems40", "click GemsToCoins", "type GemsInput -3", "click Convert");
 		Assert.Contains("gems40 canceled", Printed(mark));
+		Assert.Equal(new[] { 1, 1000 }, new[] { GameConstants.currentGemInHand, GameConstants.currentCoinsInHand });
+		Do("type GemsInput 1");
 		Assert.Equal("100", TextOf("ConvertDialog/CoinsPreview"));
 		Do("click Convert", "click ConvertDialog/Close");
 		Assert.Equal(new[] { 0, 1100 }, new[] { PlayerPrefs.GetInt("GemsInHand", -1), PlayerPrefs.GetInt("CoinsInHand", 0) });
@@ -256,12 +258,17 @@ public class ShopAndCompleteTests : GameTest {
 		// A blow turns the witch on the hero: she throws a ball from her hand, which flies at the hero's chest.
 		Do("click Hit");
 		hero.position = Find("Witch").transform.position - new Vector3(0f, 0f, 0.7f);
-		Do("stick 0 -1", "wait 0.5", "release", "wait 0.5");
+		Do("stick 0 -1", "wait 0.5", "release");
+		Assert.True(WaitUntil(() => Find("MagicBall(Clone)") != null, 2f));
+		Do("wait 0.02");
 		Transform ball = Find("MagicBall(Clone)").transform;
-		Vector3 from = ball.position;
-		Do("wait 0.6");
-		Assert.True(ball.position.y < from.y && Vector3.Distance(ball.position, hero.position) < Vector3.Distance(from, hero.position));
-		Do("wait 1");
+		Vector3 from = ball.position, target = hero.position + Vector3.up;
+		// Thrown on arrival, it waits 0.7 s, then flies 1 s to where the hero stood, who steps aside.
+		Do("stick 1 0", "wait 0.5", "release", "wait 0.6");
+		Assert.True(ball.position.y < from.y && Vector3.Distance(ball.position, target) < Vector3.Distance(from, target));
+		Do("wait 0.64");
+		Assert.Equal(target, ball.position);
+		Do("wait 0.5");
 		Assert.Null(Find("MagicBall(Clone)"));
 		Do("click Pause");
 		Find("PauseDialog").GetComponent<DialogAnimation>().exitAnimation();
