@@ -16,7 +16,7 @@ public class EnemyAI : MonoBehaviour
 	public Transform coin;
 	public Transform gem;
 
-	//if enemyType = 0 = mymmy, 1 = witch, 2 = creature 
+	//if enemyType = 0 = mummy, 1 = witch, 2 = creature 
 	public int enemyType; 
 
 	public Transform[] patrolWayPoints;

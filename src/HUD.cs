@@ -674,7 +674,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 
 	public void showChestCamera(Transform pChest)
 	{
-		mChestCam.GetComponent<SmoothChestFollow>().setTarger (pChest);
+		mChestCam.GetComponent<SmoothChestFollow>().setTarget (pChest);
 		mChestCam.gameObject.SetActive (true);
 		StartCoroutine (HideChestCamera ());
 	}

@@ -60,7 +60,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 			GameConstants.isShowLevelSelection = false;
 			SetProfile(GameConstants.currentPlayer);
 			PlayerSelected ();
-			ShowCharboostAds();
+			ShowChartboostAds();
 		}else{
 			ShowAds();
 			mMainMenu.gameObject.SetActive(true);
@@ -255,7 +255,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	
 	#endregion
 	
-	#region -- Stroe --
+	#region -- Store --
 	
 	private void ShowAds(){
 		if(!ConsoliGSSUtills.areAdsRemoved()){
@@ -263,7 +263,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 		}
 	}
 	
-	private void ShowCharboostAds(){
+	private void ShowChartboostAds(){
 		if(!ConsoliGSSUtills.areAdsRemoved()){
 			 ChartboostSDK.Chartboost.showInterstitial(ChartboostSDK.CBLocation.HomeScreen);
 		}

@@ -468,8 +468,8 @@ public class PlayerController : MonoBehaviour {
 	/// <summary>
 	/// change the  enemyAppear state randomly
 	/// </summary>
-	/// <returns>The poistion.</returns>
-	IEnumerator ChangePoistion(GameObject pEnemy)
+	/// <returns>The position.</returns>
+	IEnumerator ChangePosition(GameObject pEnemy)
 	{
 		yield return mChangePositionDelay;
 				// Moves the enemy 3 units along +x, -x, -z or +z, with roughly equal odds, before
@@ -611,7 +611,7 @@ public class PlayerController : MonoBehaviour {
 			pEnemy.SetActive(false);
 			// The coroutine runs on the player because pEnemy has just been deactivated and an
 			// inactive GameObject cannot run coroutines.
-			StartCoroutine(ChangePoistion(pEnemy));
+			StartCoroutine(ChangePosition(pEnemy));
 		} else {
 			// Once the disappear counter is used up, the Hag stays in place and its trigger is
 			// switched off so it is not handled again.

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SmoothChestFollow : SmoothFollowAdv {
 
-	public void setTarger(Transform pTarget) {
+	public void setTarget(Transform pTarget) {
 		target = pTarget;
 	}
 }
