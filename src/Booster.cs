@@ -6,15 +6,15 @@ public class Booster : MonoBehaviour {
 		
 		// Saved values are loaded before the scene load so GameConstants already holds them.
 		SetGameInitialData();
-        GameConstants.currentGameState = -1;
-		GameConstants.Current_Scene = "MainMenu";
+        GameConstants.currentGameState = GameConstants.None;
+		GameConstants.Current_Scene = GameConstants.Home_Screen;
         SceneManager.LoadSceneAsync (GameConstants.Current_Scene);        
 	}
 
 	private void SetGameInitialData() {
 
-		GameConstants.currentGemInHand = PlayerPrefs.GetInt ("GemsInHand", 4);
-		GameConstants.currentCoinsInHand = PlayerPrefs.GetInt ("CoinsInHand", 1000);
+		GameConstants.currentGemInHand = PlayerPrefs.GetInt ("GemsInHand", GameConstants.Default_Gems_In_Hand);
+		GameConstants.currentCoinsInHand = PlayerPrefs.GetInt ("CoinsInHand", GameConstants.Default_Coins_In_Hand);
 		// A missing key keeps the current GameConstants value as its default.
 		GameConstants.paidVisiblePowerTime = PlayerPrefs.GetInt ("PaidVisiblePowerTime", GameConstants.paidVisiblePowerTime);
 		GameConstants.unlockedLevel = PlayerPrefs.GetInt ("unlockedLevel", GameConstants.unlockedLevel); 

@@ -203,9 +203,8 @@ public class EnemyAI : MonoBehaviour
 		if(isDied || !isEnemyMoveInStart)
 			return;
 		
-		// State 1 is Level_Paused: the agent is halted once and resumed on the first unpaused
-		// tick.
-		if(GameConstants.currentGameState == 1)
+		// While paused the agent is halted once, and it is resumed on the first unpaused tick.
+		if(GameConstants.currentGameState == GameConstants.Level_Paused)
 		{
 			if(!mAnimation.IsPlaying(mIdleAnimationName))
 			{

@@ -323,8 +323,8 @@ public class GameConstants
 		2, 40, 100, 150, 250, 2};
 
 	/// <summary>
-	/// 29 while the per-level tables hold 30 entries; if this is a highest index rather than a
-	/// count, it matches them.
+	/// The index of the last level (HUD compares currentLevel with it); the per-level tables hold
+	/// 30 entries.
 	/// </summary>
 	public const int Total_Levels_In_Game = 29;
 

@@ -303,8 +303,8 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);
 		mPlayerController.HideInvisiblePower ();
 		GameConstants.currentGameState = GameConstants.None;
-		GameConstants.Current_Scene = "Level_Size_Test";
-		SceneManager.LoadScene ("Loading");
+		GameConstants.Current_Scene = GameConstants.Game_Play_Screen;
+		SceneManager.LoadScene (GameConstants.Loading_Screen);
 	}
 
 	public void Home()
@@ -313,8 +313,8 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);
 		mPlayerController.HideInvisiblePower ();
 		GameConstants.currentGameState = GameConstants.None;
-		GameConstants.Current_Scene = "MainMenu";
-		SceneManager.LoadScene ("Loading");
+		GameConstants.Current_Scene = GameConstants.Home_Screen;
+		SceneManager.LoadScene (GameConstants.Loading_Screen);
 	}
 
 	public void NextLevel()
@@ -326,8 +326,8 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		GameConstants.currentLevel++;
 		GameConstants.isShowLevelSelection = true;
 		GameConstants.currentLevel = 0;			//not to show levels stuff currently
-		GameConstants.Current_Scene = "MainMenu";
-		SceneManager.LoadSceneAsync ("Loading");
+		GameConstants.Current_Scene = GameConstants.Home_Screen;
+		SceneManager.LoadSceneAsync (GameConstants.Loading_Screen);
 		ConsoliAds.Instance.LogScreen ("NextLevel:" + GameConstants.currentLevel);
 	}
 
@@ -357,12 +357,12 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		PlayerPrefs.SetInt ("CoinsInHand", GameConstants.currentCoinsInHand);
 		PlayerPrefs.SetInt ("GemsInHand", GameConstants.currentGemInHand);
 
-		if (GameConstants.currentLevel < 29 && GameConstants.currentLevel >= GameConstants.unlockedLevel) {
+		if (GameConstants.currentLevel < GameConstants.Total_Levels_In_Game && GameConstants.currentLevel >= GameConstants.unlockedLevel) {
 			GameConstants.unlockedLevel = GameConstants.currentLevel + 1;	
 			PlayerPrefs.SetInt("unlockedLevel", GameConstants.unlockedLevel);
 		}
 
-		if (GameConstants.currentLevel >= 29) {
+		if (GameConstants.currentLevel >= GameConstants.Total_Levels_In_Game) {
 			mNextLevelBtn.gameObject.SetActive(false);
 		}
 
@@ -468,7 +468,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	{
 		mSoundManager.PlaySound (mSoundManager.buttonSoundClip);
 		// Every way out of level 4's weapon offer (its Close, or closing the need-to-buy, in-app or conversion dialog it led to) resumes play.
-		if (GameConstants.currentLevel == 3 && !isStoreOpened && (mWeaponsMenu.gameObject.activeSelf || mNeedToBuyCoinsAndGemsDialog.gameObject.activeSelf ||
+		if (GameConstants.currentLevel == GameConstants.Weapon_Introduced_Level && !isStoreOpened && (mWeaponsMenu.gameObject.activeSelf || mNeedToBuyCoinsAndGemsDialog.gameObject.activeSelf ||
 		                                                          mInAppMenu.gameObject.activeSelf || mConvertGemsIntoCoinsMenu.gameObject.activeSelf)) {
 			mHUDMenu.gameObject.SetActive(true);
 			mMap.gameObject.SetActive (true);
@@ -545,7 +545,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 
 		int pWeaponNo = int.Parse (pWeaponIndex.name);
 
-		if (GameConstants.currentLevel == 3 && !isStoreOpened && pWeaponNo > 0) {
+		if (GameConstants.currentLevel == GameConstants.Weapon_Introduced_Level && !isStoreOpened && pWeaponNo > 0) {
 			return;
 		}
 
@@ -564,7 +564,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 
 			mWeapons.GetChild (pWeaponNo).GetChild (0).gameObject.SetActive (false);
 
-			if (GameConstants.currentLevel == 3 && !isStoreOpened) {
+			if (GameConstants.currentLevel == GameConstants.Weapon_Introduced_Level && !isStoreOpened) {
 				pWeaponIndex.GetComponent<iTween> ().enabled = false;
 				pWeaponIndex.transform.localScale = new Vector3(1f,1f,1f);
 			}
@@ -645,7 +645,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		if (int.TryParse(mGemsConvertInFd.text, out mConvertGems) && mConvertGems >= 0) {
 			if(mConvertGems <= GameConstants.currentGemInHand)
 			{
-				mCoinsConvertTxt.text = ((mConvertGems)*100).ToString("n0");
+				mCoinsConvertTxt.text = (mConvertGems * GameConstants.Default_Gems_In_Coins_Rate).ToString("n0");
 				PredictCoinsAndGemsText (mConvertGems);
 				mGemsLimitTxt.text = string.Empty;
 			}else
@@ -662,7 +662,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		int mConvertGems;
 		if (int.TryParse(mGemsConvertInFd.text, out mConvertGems) && mConvertGems >= 0 && mConvertGems <= GameConstants.currentGemInHand) {
 			GameConstants.currentGemInHand -= mConvertGems;
-			GameConstants.currentCoinsInHand += (mConvertGems*100);
+			GameConstants.currentCoinsInHand += (mConvertGems * GameConstants.Default_Gems_In_Coins_Rate);
 			
 			PlayerPrefs.SetInt ("CoinsInHand", GameConstants.currentCoinsInHand);
 			PlayerPrefs.SetInt ("GemsInHand", GameConstants.currentGemInHand);
@@ -705,7 +705,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		mHUDMenu.gameObject.SetActive (true);
 		mMap.gameObject.SetActive (true);
 
-		if (GameConstants.currentLevel == 3 && PlayerPrefs.GetInt("IsWeaponBuyed",0) == 0) {
+		if (GameConstants.currentLevel == GameConstants.Weapon_Introduced_Level && PlayerPrefs.GetInt("IsWeaponBuyed",0) == 0) {
 			mHUDMenu.gameObject.SetActive(false);
 			mMap.gameObject.SetActive (false);
 
@@ -801,7 +801,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	{
 		GameObject[] mCoinsText = GameObject.FindGameObjectsWithTag ("CoinsInHand");
 		foreach (GameObject mTxtControl in mCoinsText) {
-			mTxtControl.GetComponent<Text>().text = ((GameConstants.currentCoinsInHand+(pGems*100))).ToString("n0");
+			mTxtControl.GetComponent<Text>().text = ((GameConstants.currentCoinsInHand+(pGems * GameConstants.Default_Gems_In_Coins_Rate))).ToString("n0");
 			iTween.ShakeScale(mTxtControl, iTween.Hash("x",.15f,"time",1f));
 		}
 		

@@ -73,7 +73,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 		Camera.main.GetComponent<SmoothFollowMainMenu>().moveToMale();
 		GameConstants.currentPlayer = 0;
 		
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		mMainMenu.gameObject.SetActive(false);
 		mProfileMenu.gameObject.SetActive(true);
 	}
@@ -110,27 +110,27 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	
 	public void RemoveAds(){
 		ConsoliAds.Instance.LogScreen("RemoveAdsBtn");
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		ShowSubMenu();
 		GSSInAppPurchases.PurchaseItem("com.vg.castle.survival.escape.mission.removeads", this);
 	}
 	
 	public void MoreGames(){
 		ConsoliAds.Instance.LogScreen("MoreGameBtn");
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		ShowSubMenu();
 		Application.OpenURL(ConsoliAds.Instance.gpMoreAppsURL);
 	}
 	
 	public void RateUs(){
 		ConsoliAds.Instance.LogScreen("RateUsBtn");
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		ShowSubMenu();
 		Application.OpenURL("market://details?id=com.vg.castle.survival.escape.mission");
 	}
 	
 	public void ShowSubMenu(){
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		isSubMenuOpened = !isSubMenuOpened;
 		if(isSubMenuOpened){
 			subMenuBtn.GetComponent<Image>().sprite = subMenuBtnSprites[1];
@@ -142,7 +142,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	
 	public void PlayerSelected(){
 		ConsoliAds.Instance.LogScreen("ProfileSelection:Player:" + GameConstants.currentPlayer);
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		mProfileMenu.gameObject.SetActive(false);
 		StartCoroutine (ShowPlayerComboAnimation(GameConstants.currentPlayer));
 	}
@@ -150,14 +150,14 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	public void BackFromProfile(){
 		ConsoliAds.Instance.LogScreen("BackFromProfile");
 		Camera.main.GetComponent<SmoothFollowMainMenu>().moveToMainTarget();
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		mProfileMenu.gameObject.SetActive(false);
 		mMainMenu.gameObject.SetActive(true);
 	}
 	
 	public void BackFromLevelSelection(){
 		ConsoliAds.Instance.LogScreen("BackFromLevelSelection");
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		mLevelSelectionMenu.gameObject.SetActive(false);
 		mProfileMenu.gameObject.SetActive(true);
 		mSoundManager.PlaySound(26);
@@ -165,7 +165,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	}
 	
 	public void LoadLevel(GameObject pLevel){
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		GameConstants.currentLevel = int.Parse(pLevel.name);
 		if(GameConstants.currentLevel <= GameConstants.unlockedLevel){
 			ConsoliAds.Instance.LogScreen("Play:Level:" + GameConstants.currentLevel);
@@ -178,7 +178,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	}
 	
 	public void showNextLevels(int pLevelPage){
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		mLevelSelectionMenu.GetChild(0).GetChild(0).gameObject.SetActive(false);
 		mLevelSelectionMenu.GetChild(0).GetChild(1).gameObject.SetActive(false);
 		mLevelSelectionMenu.GetChild(0).GetChild(pLevelPage).gameObject.SetActive(true);
@@ -187,8 +187,8 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	
 	private IEnumerator StartGamePlay () {
 		yield return new WaitForSeconds(3.5f); 
-		GameConstants.Current_Scene = "Level_Size_Test";
-		SceneManager.LoadScene("Loading");
+		GameConstants.Current_Scene = GameConstants.Game_Play_Screen;
+		SceneManager.LoadScene(GameConstants.Loading_Screen);
 	}
 	
 	void Update(){
@@ -282,8 +282,8 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	
 	public void HideStore(){
 		isStoreOpened = false;
-		mSoundManager.PlaySound(0);
-		GameConstants.currentGameState = 0;
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
+		GameConstants.currentGameState = GameConstants.Level_Play;
 		mStoreMenu.gameObject.SetActive(false);
 		mMainMenu.gameObject.SetActive(true);
 	}
@@ -292,7 +292,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 		mStoreMenu.gameObject.SetActive(false);
 
 		ConsoliAds.Instance.LogScreen("Store:InvisiblePowerDialog");
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		mVisiblePowerMenu.gameObject.SetActive(true);
 		
 		UpdateCoinsAndGemsText();
@@ -302,7 +302,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 		mStoreMenu.gameObject.SetActive(false);
 		
 		ConsoliAds.Instance.LogScreen("Store:WeaponDialog");
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		for(int i = 0; i < GameConstants.unlockedWeapons.Length; i++){
 			if(GameConstants.unlockedWeapons[i]){
 				mWeapons.GetChild(i).GetChild(0).gameObject.SetActive(false);
@@ -317,13 +317,13 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	}
 	
 	public void HideCurrentDialog(GameObject pCurrentDialog){
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		pCurrentDialog.SetActive(false);
 		mStoreMenu.gameObject.SetActive(isStoreOpened);
 	}
 	
 	public void AddVisiblePowerOnGems(GameObject pVisiblePowerIndex){
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		int vpIndex = int.Parse(pVisiblePowerIndex.name);
 		if(GameConstants.currentGemInHand - GameConstants.Required_Gems_For_Invisible_Power[vpIndex] >= 0){
 			GameConstants.currentGemInHand -= GameConstants.Required_Gems_For_Invisible_Power[vpIndex];
@@ -332,7 +332,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 			PlayerPrefs.SetInt("PaidVisiblePowerTime", GameConstants.paidVisiblePowerTime);
 			PlayerPrefs.Save();
 			pVisiblePowerIndex.SetActive(false);
-			mSoundManager.PlaySound(32);
+			mSoundManager.PlaySound(mSoundManager.selectionSoundClip);
 			ConsoliAds.Instance.LogScreen("Store:VisiblePowerSelected:" + vpIndex);
 		}else{
 			mVisiblePowerMenu.gameObject.SetActive(false);
@@ -343,7 +343,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	}
 	
 	public void AddWeaponOnGems(GameObject pWeaponIndex){
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		int wpIndex = int.Parse(pWeaponIndex.name);
 		if(GameConstants.unlockedWeapons[wpIndex]){
 			return;
@@ -357,7 +357,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 			PlayerPrefs.SetInt("Weapon" + wpIndex, 1);
 			PlayerPrefs.Save();
 			mWeapons.GetChild(wpIndex).GetChild(0).gameObject.SetActive(false);
-			mSoundManager.PlaySound(32);
+			mSoundManager.PlaySound(mSoundManager.selectionSoundClip);
 			ConsoliAds.Instance.LogScreen("Store:WeaponSelected:" + wpIndex);
 		}else{
 			mWeaponsMenu.gameObject.SetActive(false);
@@ -371,7 +371,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	
 	public void ShowInAppDialog(){
 		ConsoliAds.Instance.LogScreen("Store:InApp:");
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		mNeedToBuyCoinsAndGemsDialog.gameObject.SetActive(false);
 		mInAppMenu.gameObject.SetActive(true);
 		UpdateCoinsAndGemsText();
@@ -379,12 +379,12 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	
 	public void BuyInAppItem(int pItemID){
 		ConsoliAds.Instance.LogScreen("Store:InApp:Buy:com.vg.castle.survival.escape.mission." + GameConstants.In_App_Packages[pItemID]);
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		GSSInAppPurchases.PurchaseItem("com.vg.castle.survival.escape.mission." + GameConstants.In_App_Packages[pItemID], this);
 	}
 	
 	public void ShowConverGemsIntoCoinsDialog(){
-		mSoundManager.PlaySound(0);
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);
 		if(GameConstants.currentGemInHand <= 0){
 			return ;
 		}
@@ -397,7 +397,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 		int gemsToConvert;
 		if(int.TryParse(mGemsConvertInFd.text, out gemsToConvert) && gemsToConvert >= 0){
 			if(gemsToConvert <= GameConstants.currentGemInHand){
-				mCoinsConvertTxt.text = (gemsToConvert * 100).ToString("n0");
+				mCoinsConvertTxt.text = (gemsToConvert * GameConstants.Default_Gems_In_Coins_Rate).ToString("n0");
 				PredictCoinsAndGemsText(gemsToConvert);
 				mGemsLimitTxt.text = string.Empty;
 			}else{
@@ -408,11 +408,11 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	}
 	
 	public void GemsConvertedIntoCoins(){
-		mSoundManager.PlaySound(0);		
+		mSoundManager.PlaySound(mSoundManager.buttonSoundClip);		
 		int gemsToConvert;
 		if(int.TryParse(mGemsConvertInFd.text, out gemsToConvert) && gemsToConvert >= 0 && gemsToConvert <= GameConstants.currentGemInHand){
 			GameConstants.currentGemInHand = GameConstants.currentGemInHand - gemsToConvert;
-			GameConstants.currentCoinsInHand += gemsToConvert * 100;
+			GameConstants.currentCoinsInHand += gemsToConvert * GameConstants.Default_Gems_In_Coins_Rate;
 			
 			PlayerPrefs.SetInt("CoinsInHand", GameConstants.currentCoinsInHand);
 			PlayerPrefs.SetInt("GemsInHand", GameConstants.currentGemInHand);
@@ -459,7 +459,7 @@ public class MainMenu : MonoBehaviour, IGSSInAppPurchases {
 	private void PredictCoinsAndGemsText(int pGems){
 		GameObject[] txtCoinsInHand = GameObject.FindGameObjectsWithTag("CoinsInHand");
 		foreach(GameObject txtObject in txtCoinsInHand){
-			txtObject.GetComponent<Text>().text = (GameConstants.currentCoinsInHand + (pGems * 100)).ToString("n0");
+			txtObject.GetComponent<Text>().text = (GameConstants.currentCoinsInHand + (pGems * GameConstants.Default_Gems_In_Coins_Rate)).ToString("n0");
 			iTween.ShakeScale(txtObject, iTween.Hash("x", .15f, "time", 1f));
 		}
 		GameObject[] txtGemsInHand = GameObject.FindGameObjectsWithTag("GemsInHand");

@@ -85,7 +85,7 @@ public class PlayerController : MonoBehaviour {
 	void Start () {
 		GameConstants.totalEnemiesKilledInCurrentLevel = 0;
 		mSoundManager = GameObject.FindGameObjectWithTag ("SoundManager").GetComponent<SoundManager>();
-		GameConstants.currentGameState = 0;
+		GameConstants.currentGameState = GameConstants.Level_Play;
 		// -1 matches no weapon index, so the player starts unarmed.
 		GameConstants.currentWeapon = -1;
 		GameConstants.collectCoinsInLevel = 0;
@@ -270,9 +270,9 @@ public class PlayerController : MonoBehaviour {
 		StartCoroutine (StopGotHitting ());
 		mPlayerHealth = mPlayerHealth - pAttack;
 		if (mPlayerHealth <= 0) {
-			// State 2 is set before Death so the torch and other state checks see the end of the
+			// Level_Failed is set before Death so the torch and other state checks see the end of the
 			// game.
-			GameConstants.currentGameState = 2;
+			GameConstants.currentGameState = GameConstants.Level_Failed;
 			Death ();
 		}
 	}
@@ -389,14 +389,14 @@ public class PlayerController : MonoBehaviour {
 	IEnumerator TorchConsumer()
 	{
 		yield return mTorchAndVisiblityWait;
-		// Fuel drops only in game state 0, but the coroutine keeps rescheduling itself once per
+		// Fuel drops only in Level_Play, but the coroutine keeps rescheduling itself once per
 		// second until fuel reaches zero.
-		if (GameConstants.currentGameState == 0) {
+		if (GameConstants.currentGameState == GameConstants.Level_Play) {
 			mPlayerTorchFuel--;
 		}
 		
 		if (mPlayerTorchFuel <= 0) {
-			GameConstants.currentGameState = 2;
+			GameConstants.currentGameState = GameConstants.Level_Failed;
 			Death ();
 		} else {
 			// Fuel 2 means about two seconds are left, which matches the fade's 20 steps of 0.1 s.
@@ -500,8 +500,8 @@ public class PlayerController : MonoBehaviour {
 	IEnumerator showPlayerInvisiblePower()
 	{
 		yield return mTorchAndVisiblityWait;
-		// Unlike torch fuel, this counter keeps dropping in every state except 1.
-		if (GameConstants.currentGameState != 1) {
+		// Unlike torch fuel, this counter keeps dropping in every state except Level_Paused.
+		if (GameConstants.currentGameState != GameConstants.Level_Paused) {
 			mVisibilityCounter--;
 		}
 		if (mVisibilityCounter <= 0) {			
@@ -710,7 +710,7 @@ public class PlayerController : MonoBehaviour {
 		
 		} else if (other.tag == "MagicBall" && !isDeath){
 			Destroy(other.gameObject);
-			GotHitting(20);
+			GotHitting(GameConstants.Enemey_Green_Ball_Power);
 		} else if (other.tag == "Enemy" && other.name == "Hag" && !other.GetComponent<EnemyAI>().isDied) {
 			ChangeEnemyPosition(other.gameObject);
 		}
@@ -774,7 +774,7 @@ public class PlayerController : MonoBehaviour {
 			mSoundManager.PlaySound(23);
 			// Defaults to 60 ticks of one second unless the name ends in three digits. The HUD
 			// slider maximum is then set to whatever value results.
-			mVisibilityCounter = 60;
+			mVisibilityCounter = GameConstants.Default_Invisible_Power_Time;
 			if (other.name.Contains("-")) {
 				mVisibilityCounter = int.Parse(other.name.Substring(other.name.Length - 3, 3));
 			}
