@@ -9,6 +9,6 @@ public class ButtonAnimation : MonoBehaviour {
 	}
 	
 	void resetObject() {
-		transform.rotation = Quaternion.Euler (new Vector3 (0f, 0f, 0f));
+		transform.rotation = Quaternion.identity;
 	}		
 }

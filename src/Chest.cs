@@ -41,19 +41,17 @@ public class Chest : MonoBehaviour {
 			// above the chest.
 			randNoX = Random.Range (1, 1000) % 3;
 			randNoZ = Random.Range (1, 1000) % 3;
-			GameObject tempObj = Instantiate (coin.gameObject, transform.position, Quaternion.identity) as GameObject;
+			GameObject tempObj = Instantiate (coin.gameObject, transform.position, Quaternion.identity);
 			// Each coin rises 3 units above the chest over 2.5 seconds.
 			Vector3 temp = new Vector3 (transform.position.x + randNoX, transform.position.y + 3f, transform.position.z + randNoZ);
 			iTween.MoveTo (tempObj, iTween.Hash ("position", temp, "time", 2.5f));
 			indexCoins++;
 		}
 		int indexGems = 0;
-		randNoX = 0;
-		randNoZ = 0;
 		while (indexGems<gemsHold){
 			randNoX = Random.Range (1, 1000) % 3;
 			randNoZ = Random.Range (1, 1000) % 3;
-			GameObject tempObj = Instantiate (gem.gameObject, transform.position, Quaternion.identity) as GameObject;
+			GameObject tempObj = Instantiate (gem.gameObject, transform.position, Quaternion.identity);
 			Vector3 temp = new Vector3 (transform.position.x + randNoX, transform.position.y + 3f, transform.position.z + randNoZ);
 			iTween.MoveTo (tempObj, iTween.Hash ("position", temp, "time", 2.5f));
 			indexGems++;
@@ -71,7 +69,7 @@ public class Chest : MonoBehaviour {
 			foreach (Transform extraItem in mExtraIteams) {					
 				r2 = Random.Range (1, 1000) % 3;
 				r1 = Random.Range (1, 1000) % 3;
-				GameObject tempObj = Instantiate (extraItem.gameObject, transform.position, Quaternion.identity) as GameObject;
+				GameObject tempObj = Instantiate (extraItem.gameObject, transform.position, Quaternion.identity);
 				Vector3 temp = new Vector3 (transform.position.x + r2, transform.position.y + 3f, transform.position.z + r1);
 				iTween.MoveTo (tempObj, iTween.Hash ("position", temp, "time", 2.5f));
 				mSoundManager.PlaySound (33);

@@ -15,13 +15,13 @@ public class DialogAnimation : MonoBehaviour {
 		// off screen.
 		gameObject.GetComponent<RectTransform> ().localPosition = new Vector3 (0, 0, 0);
 		if (rand == 1) {
-			iTween.MoveFrom (gameObject, iTween.Hash ("x", 0f, "time", (2.0f)));
+			iTween.MoveFrom (gameObject, iTween.Hash ("x", 0f, "time", 2.0f));
 		} else if(rand == 2) {
-			iTween.MoveFrom (gameObject, iTween.Hash ("y", 0f, "time", (2.0f)));
+			iTween.MoveFrom (gameObject, iTween.Hash ("y", 0f, "time", 2.0f));
 		}else if(rand == 3) {
-			iTween.MoveFrom (gameObject, iTween.Hash ("y", Screen.height, "time", (2.0f)));
+			iTween.MoveFrom (gameObject, iTween.Hash ("y", Screen.height, "time", 2.0f));
 		}else{
-			iTween.MoveFrom (gameObject, iTween.Hash ("x", Screen.width, "time", (2.0f)));
+			iTween.MoveFrom (gameObject, iTween.Hash ("x", Screen.width, "time", 2.0f));
 		}
 	}
 
@@ -29,13 +29,13 @@ public class DialogAnimation : MonoBehaviour {
 		int rand = Random.Range (1, 10000) % 4 ;
 		if (rand == 1) {
 			// The dialog moves twice the screen size away, then hideObject deactivates it.
-			iTween.MoveTo (gameObject, iTween.Hash ("x", Screen.width * 2, "time", (1.25f), "oncomplete", "hideObject"));
+			iTween.MoveTo (gameObject, iTween.Hash ("x", Screen.width * 2, "time", 1.25f, "oncomplete", "hideObject"));
 		} else if(rand == 2) {
-			iTween.MoveTo (gameObject, iTween.Hash ("y", -(Screen.height * 2), "time", (1.25f), "oncomplete", "hideObject"));
+			iTween.MoveTo (gameObject, iTween.Hash ("y", -(Screen.height * 2), "time", 1.25f, "oncomplete", "hideObject"));
 		}else if(rand == 3) {
-			iTween.MoveTo (gameObject, iTween.Hash ("y", (Screen.height * 2), "time", (1.25f), "oncomplete", "hideObject"));
+			iTween.MoveTo (gameObject, iTween.Hash ("y", Screen.height * 2, "time", 1.25f, "oncomplete", "hideObject"));
 		}else{
-			iTween.MoveTo (gameObject, iTween.Hash ("x", -(Screen.width * 2), "time", (1.25f), "oncomplete", "hideObject"));
+			iTween.MoveTo (gameObject, iTween.Hash ("x", -(Screen.width * 2), "time", 1.25f, "oncomplete", "hideObject"));
 		}
 	}
 	

@@ -106,7 +106,6 @@ public class EnemyAI : MonoBehaviour
 		setPatrollingSpeed();
 		setEnemyGotHitDelayTime();
 
-		initialPosition = new Vector3();
 		initialPosition = transform.position;
 		nav = GetComponent<NavMeshAgent>();
 		mAnimation = transform.GetChild(0).GetComponent<Animation>();
@@ -115,7 +114,6 @@ public class EnemyAI : MonoBehaviour
 		// animation, stays still for two seconds, and only then starts its behaviour.
 		if(patrolWayPoints.Length <= 0 || patrolWayPoints[0] == null)
 		{
-			mInitialPosition = new Vector3();
 			mInitialPosition = transform.position;
 			
 			// A one-entry route that points at the enemy itself, so the waypoint modulo in Patrol
@@ -332,7 +330,7 @@ public class EnemyAI : MonoBehaviour
 		        {
 					// The witch (type 1) throws a ball here with a delay so the throw lines up
 					// with the attack animation.
-					GameObject magicBall = Instantiate(mGreenBallTrf.gameObject, mGreenBallPosition.position, Quaternion.identity) as GameObject;
+					GameObject magicBall = Instantiate(mGreenBallTrf.gameObject, mGreenBallPosition.position, Quaternion.identity);
 					magicBall.GetComponent<FireGreenBall>().ShowMagicBall(mPlayer, true);
 				}
 		    }
@@ -464,7 +462,7 @@ public class EnemyAI : MonoBehaviour
 		    {
 				yield return mGreenBallDelay;
 				
-		    	GameObject magicBall = Instantiate(mGreenBallTrf.gameObject, mGreenBallPosition.position, Quaternion.identity) as GameObject;
+		    	GameObject magicBall = Instantiate(mGreenBallTrf.gameObject, mGreenBallPosition.position, Quaternion.identity);
 		    	magicBall.GetComponent<FireGreenBall>().ShowMagicBall(mPlayer, false);
 			}
 		}
@@ -494,7 +492,7 @@ public class EnemyAI : MonoBehaviour
 		    	flame.range = 0.4f;
 		    	flame.intensity = 10;
 		    	
-		    	GameObject tempObj = Instantiate(mGreenBallTrf.gameObject, mGreenBallPosition.position, Quaternion.identity) as GameObject;
+		    	GameObject tempObj = Instantiate(mGreenBallTrf.gameObject, mGreenBallPosition.position, Quaternion.identity);
 		    	tempObj.GetComponent<FireGreenBall>().ShowMagicBall(mPlayer, false);
 		    	
 		    	yield return mLightIntensityGlowDelay;
@@ -679,7 +677,7 @@ public class EnemyAI : MonoBehaviour
 			randNoX = Random.Range(0,1000)%2;
 			randNoZ = Random.Range(0,1000)%2;
 			
-			GameObject tempObj = Instantiate(coin.gameObject, transform.position, Quaternion.identity) as GameObject;
+			GameObject tempObj = Instantiate(coin.gameObject, transform.position, Quaternion.identity);
 			
 			pos = new Vector3(transform.position.x+randNoX, transform.position.y+3, transform.position.z+randNoZ);
 			
@@ -695,7 +693,7 @@ public class EnemyAI : MonoBehaviour
 			randNoXGem = Random.Range(0,1000)%2;
 			randNoZGem = Random.Range(0,1000)%2;
 			
-			GameObject tempObj = Instantiate(gem.gameObject, transform.position, Quaternion.identity) as GameObject;
+			GameObject tempObj = Instantiate(gem.gameObject, transform.position, Quaternion.identity);
 			
 			pos = new Vector3(transform.position.x+randNoXGem, transform.position.y+3, transform.position.z+randNoZGem);
 			
@@ -723,7 +721,7 @@ public class EnemyAI : MonoBehaviour
 				randNoX = Random.Range(0,1000)%2;
 				randNoZ = Random.Range(0,1000)%2;
 
-				GameObject tempObj = Instantiate(extraItem.gameObject, transform.position, Quaternion.identity) as GameObject;
+				GameObject tempObj = Instantiate(extraItem.gameObject, transform.position, Quaternion.identity);
 				// The clone keeps the item's name, which a pickup reads its share from ("Potion-050").
 				tempObj.name = extraItem.name;
 

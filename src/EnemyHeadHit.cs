@@ -6,12 +6,12 @@ using UnityEngine;
 public class EnemyHeadHit : MonoBehaviour 
 {
 	private Transform mPlayerRef;
-	private Vector3 temp;
+	private Vector3 mStartPosition;
 
 	public void ShowEnemyHeadHitting(Transform pPlayerRef)
 	{
-		temp = new Vector3(pPlayerRef.position.x, pPlayerRef.position.y+1.5f, pPlayerRef.position.z);
+		mStartPosition = new Vector3(pPlayerRef.position.x, pPlayerRef.position.y+1.5f, pPlayerRef.position.z);
 
-		iTween.MoveFrom(gameObject, iTween.Hash("position", temp, "time", 3.5f));
+		iTween.MoveFrom(gameObject, iTween.Hash("position", mStartPosition, "time", 3.5f));
 	}
 }

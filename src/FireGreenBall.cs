@@ -12,7 +12,7 @@ public class FireGreenBall : MonoBehaviour
 	
 	private float timeCount;
 	
-	private Vector3 temp;
+	private Vector3 mTargetPosition;
 
 	void Start()
 	{
@@ -29,12 +29,12 @@ public class FireGreenBall : MonoBehaviour
 		{
 			isMoved = true;
 			
-			temp = new Vector3(mPlayerRef.position.x, mPlayerRef.position.y+1, mPlayerRef.position.z);
+			mTargetPosition = new Vector3(mPlayerRef.position.x, mPlayerRef.position.y+1, mPlayerRef.position.z);
 
 			if(isDelayRequired)
-				iTween.MoveTo(gameObject, iTween.Hash("position", temp, "time", 1f, "delay", 0.7f));
+				iTween.MoveTo(gameObject, iTween.Hash("position", mTargetPosition, "time", 1f, "delay", 0.7f));
 			else
-				iTween.MoveTo(gameObject, iTween.Hash("position", temp, "time", 1f));
+				iTween.MoveTo(gameObject, iTween.Hash("position", mTargetPosition, "time", 1f));
 
 		}
 		else if(isMoved)

@@ -29,7 +29,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	void Start () {
 		GameConstants.currentGameState = GameConstants.Level_Paused;
 		mPlayerController = null;
-		mSoundManager = GameObject.FindGameObjectWithTag("SoundManager").GetComponent<SoundManager>() as SoundManager;
+		mSoundManager = GameObject.FindGameObjectWithTag("SoundManager").GetComponent<SoundManager>();
 		mSoundManager.PlayMusic(mSoundManager.bkg1);
 		mPlayerPic.GetComponent<Image> ().sprite = playerPics [GameConstants.currentPlayer];
 
@@ -662,7 +662,7 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 		int mConvertGems;
 		if (int.TryParse(mGemsConvertInFd.text, out mConvertGems) && mConvertGems >= 0 && mConvertGems <= GameConstants.currentGemInHand) {
 			GameConstants.currentGemInHand -= mConvertGems;
-			GameConstants.currentCoinsInHand += (mConvertGems * GameConstants.Default_Gems_In_Coins_Rate);
+			GameConstants.currentCoinsInHand += mConvertGems * GameConstants.Default_Gems_In_Coins_Rate;
 			
 			PlayerPrefs.SetInt ("CoinsInHand", GameConstants.currentCoinsInHand);
 			PlayerPrefs.SetInt ("GemsInHand", GameConstants.currentGemInHand);
@@ -801,13 +801,13 @@ public class HUD : MonoBehaviour , IGSSInAppPurchases{
 	{
 		GameObject[] mCoinsText = GameObject.FindGameObjectsWithTag ("CoinsInHand");
 		foreach (GameObject mTxtControl in mCoinsText) {
-			mTxtControl.GetComponent<Text>().text = ((GameConstants.currentCoinsInHand+(pGems * GameConstants.Default_Gems_In_Coins_Rate))).ToString("n0");
+			mTxtControl.GetComponent<Text>().text = (GameConstants.currentCoinsInHand + pGems * GameConstants.Default_Gems_In_Coins_Rate).ToString("n0");
 			iTween.ShakeScale(mTxtControl, iTween.Hash("x",.15f,"time",1f));
 		}
 		
 		GameObject[] mGemsText = GameObject.FindGameObjectsWithTag ("GemsInHand");
 		foreach (GameObject mTxtControl in mGemsText) {
-			mTxtControl.GetComponent<Text>().text = ((GameConstants.currentGemInHand-pGems)).ToString("n0");
+			mTxtControl.GetComponent<Text>().text = (GameConstants.currentGemInHand - pGems).ToString("n0");
 			iTween.ShakeScale(mTxtControl, iTween.Hash("x",.15f,"time",1f));
 		}
 	}

@@ -14,6 +14,6 @@ public class LevelLoader : MonoBehaviour {
 			levelsArray[GameConstants.currentLevel].GetChild(GameConstants.currentPlayer + 1).gameObject.SetActive(false);
 		}
 		
-		Instantiate(levelsArray[GameConstants.currentLevel],new Vector3(0,0,0),Quaternion.identity);
+		Instantiate(levelsArray[GameConstants.currentLevel],Vector3.zero,Quaternion.identity);
 	}
 }
