@@ -31,7 +31,7 @@ public class GameConstants
 
 	#region Climping System
 
-	public const int Enemey_Green_Ball_Power = 20;
+	public const int Enemy_Green_Ball_Power = 20;
 	public const int Weapon_Introduced_Level = 3;
 
 	public const int Default_Coins_In_Hand = 1000;

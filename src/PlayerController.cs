@@ -710,7 +710,7 @@ public class PlayerController : MonoBehaviour {
 		
 		} else if (other.tag == "MagicBall" && !isDeath){
 			Destroy(other.gameObject);
-			GotHitting(GameConstants.Enemey_Green_Ball_Power);
+			GotHitting(GameConstants.Enemy_Green_Ball_Power);
 		} else if (other.tag == "Enemy" && other.name == "Hag" && !other.GetComponent<EnemyAI>().isDied) {
 			ChangeEnemyPosition(other.gameObject);
 		}

@@ -219,7 +219,7 @@ public class LevelTests : GameTest {
 		// While she runs up she throws nothing; she throws once she stands before the hero.
 		Assert.False(WaitUntil(() => Find("MagicBall(Clone)") != null, 10f));
 		Assert.True(WaitUntil(() => Hero.getPlayerHealth() < GameConstants.playerHealthInEachLevel[1], 30f));
-		Assert.Equal(GameConstants.playerHealthInEachLevel[1] - GameConstants.Enemey_Green_Ball_Power, Hero.getPlayerHealth());
+		Assert.Equal(GameConstants.playerHealthInEachLevel[1] - GameConstants.Enemy_Green_Ball_Power, Hero.getPlayerHealth());
 	}
 
 	[Fact]
